@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MessageScript : MonoBehaviour
+{
+    [SerializeField]
+    popupScript _PopupMessageBox = null;
+    [SerializeField]
+    ErrorMessageBox _ErrorDialog = null;
+    [SerializeField]
+    public void CloseButtonClick_BackToGameSelection()
+    {
+        SceneManager.LoadScene(Static.Static_FixedVariable.SceneName_GameSelection);
+    }
+}

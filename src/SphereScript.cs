@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SphereScript : MonoBehaviour {
+	void Update () {
+		transform.Rotate (0, 1, 0);
+	}
+}
