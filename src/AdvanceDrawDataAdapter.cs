@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
 using Com.TheFallenGames.OSA.DataHelpers;
-using Models.DrawTimeList_Response;
+using static Models.DrawTimeList_Response;
 using UnityEngine;
 using UnityEngine.Events;
 

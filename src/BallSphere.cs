@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static Static;
+using Static;
 
 [RequireComponent(typeof(AudioSource))]
 [ExecuteInEditMode]

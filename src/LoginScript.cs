@@ -1,4 +1,3 @@
-using Assets.scripts.Ethernet.ResponseModels;
 using Assets.scripts.Utility;
 using Models;
 using Newtonsoft.Json;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Com.TheFallenGames.OSA.CustomAdapters.GridView;
-using Models.DrawTimeList_Response;
+using static Models.DrawTimeList_Response;
 
 /// <summary>
 /// This is a "view holder" class, that stores direct references to the recyclable views that we need to show our model for this item

@@ -1,4 +1,3 @@
-using Assets.scripts.Results;
 using Static;
 using UnityEngine;
 using UnityEngine.UI;

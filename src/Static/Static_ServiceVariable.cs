@@ -28,7 +28,7 @@ namespace Static
         /// Private so every public URL is built from it at type initialization; changing it here
         /// moves all service endpoints at once.
         /// </summary>
-        private static string ServiceBaseURL { get; } = "https://api.gameservice.example/";
+        private static string ServiceBaseURL { get; } = Environment.GetEnvironmentVariable("GAME_SERVICE_URL") ?? "https://api.gameservice.example/";
         private static string DomainBaseURL { get; } = "https://www.portal.example/";
 
         public static string SecurityBaseURL { get; } = "https://security.portal.example/";

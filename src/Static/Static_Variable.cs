@@ -204,7 +204,7 @@ namespace Static {
         /// Null and empty input come back unchanged. A shorter string is returned whole. A negative
         /// maxLength makes Substring throw ArgumentOutOfRangeException.
         /// </summary>
-        public static string TruncateLongString(string str, int maxLength) {
+        public static string TruncateLongString(this string str, int maxLength = 100) {
             if (string.IsNullOrEmpty(str)) return str;
             return str.Substring(0, Math.Min(str.Length, maxLength));
         }

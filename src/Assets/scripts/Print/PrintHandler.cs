@@ -1,5 +1,5 @@
 using Assets.scripts.Utility;
-using Models.TicketPost_Request;
+using static Models.TicketPost_Request;
 using Newtonsoft.Json;
 using Static;
 using System;

@@ -379,7 +379,7 @@ namespace Assets.scripts.Timer
 			}
 		}
 
-		public void RefreshBalance(decimal boardPoint)
+		public void RefreshBalance(decimal boardPoint = 0)
 		{
 			// Shows the balance minus the points on the board, never below zero, with up to four
 			// decimals.
