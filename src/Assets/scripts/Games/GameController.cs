@@ -902,7 +902,7 @@ namespace Assets.scripts.Games
                             {
                                 if (printController != null)
                                 {
-                                    printController.PrintTicket(Static_RuntimeVariable.Draw_Data.GameName, GameID, DrawTime, TicketPostResponse.TicketTime, objReqData.TotalAmount, objReqData.Details, TicketID.ToString(), false, printAsBarcode);
+                                    printController.PrintTicket(Static_RuntimeVariable.Draw_Data.GameName, GameID, DrawTime, TicketPostResponse.TicketTime, (decimal)objReqData.TotalAmount, objReqData.Details, TicketID.ToString(), false, printAsBarcode);
 
                                 }
                             }
@@ -920,7 +920,7 @@ namespace Assets.scripts.Games
                         {
                             if (printController != null)
                             {
-                                printController.PrintTicket(Static_RuntimeVariable.Draw_Data.GameName, Static_RuntimeVariable.Draw_Data.GameID, Static_RuntimeVariable.Draw_Data.DrawTime, TicketPostResponse.TicketTime, objReqData.TotalAmount, objReqData.Details, TicketPostResponse.TicketID.ToString(), false, printAsBarcode);
+                                printController.PrintTicket(Static_RuntimeVariable.Draw_Data.GameName, Static_RuntimeVariable.Draw_Data.GameID, Static_RuntimeVariable.Draw_Data.DrawTime, TicketPostResponse.TicketTime, (decimal)objReqData.TotalAmount, objReqData.Details, TicketPostResponse.TicketID.ToString(), false, printAsBarcode);
 
                             }
                         }

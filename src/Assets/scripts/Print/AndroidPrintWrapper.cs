@@ -1,4 +1,5 @@
 using Static;
+using Static_Printer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,6 +2,7 @@ using Assets.scripts.Utility;
 using static Models.TicketPost_Request;
 using Newtonsoft.Json;
 using Static;
+using Static_Printer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -316,6 +316,11 @@ namespace Assets.scripts.Timer
 					EventCompleteListener.Event_OnTimer_CollectResult();
 					_CollectResultTriggered = true;
 				}
+				if (!_CollectResultSecondTriggered && _TimeLeft > -3 && _TimeLeft < -2.5f)
+				{
+					EventCompleteListener.Event_OnTimer_CollectResultSecond();
+					_CollectResultSecondTriggered = true;
+				}
 				if (!_StartSpinTriggered && _TimeLeft > -1 && _TimeLeft < 0)
 				{
 					EventCompleteListener.Event_OnTimer_StartSpin();
