@@ -1,0 +1,96 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Shared by every test: the stand-in service on a loopback port, the Player's scene builders and
+    /// its typed commands; each test starts the player afresh on the scene it names.
+    /// </summary>
+    public static class Fixture
+    {
+        public const int DrawInterval = 30;
+        public static readonly string Url;
+        static Microsoft.AspNetCore.Builder.WebApplication service;
+        static Commands commands;
+
+        static Fixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            // Read once by Static_ServiceVariable, so it is set before any client type is used.
+            Environment.SetEnvironmentVariable("GAME_SERVICE_URL", Url);
+            PlayerHost.DataPath = Directory.CreateTempSubdirectory("player-tests").FullName;
+            Scenes.RegisterAll();
+        }
+
+        /// <summary>Starts the service unless it runs (a fresh one after StopService, with new state).</summary>
+        public static void StartService(int latestVersion = 17, bool forceUpdate = false)
+        {
+            service ??= server::GameServer.GameService.Start(Url.TrimEnd('/'), DrawInterval, latestVersion, forceUpdate);
+        }
+
+        public static void StopService()
+        {
+            service?.StopAsync().Wait();
+            service = null;
+        }
+
+        /// <summary>A fresh player on that scene; the output so far is dropped.</summary>
+        public static void Open(string scene, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
+        {
+            PlayerHost.Reset();
+            PlayerHost.Platform = platform;
+            PlayerHost.Out = new StringWriter();
+            commands = new Commands();
+            PlayerHost.LoadScene(scene);
+            PlayerHost.Frame();
+        }
+
+        /// <summary>Runs typed commands and returns what they printed.</summary>
+        public static string Run(params string[] lines)
+        {
+            var output = new StringWriter();
+            PlayerHost.Out = output;
+            foreach (var line in lines)
+            {
+                commands.Execute(line);
+            }
+            return output.ToString();
+        }
+
+        /// <summary>Runs frames until `show` contains the text, for at most that many seconds; returns the last screen.</summary>
+        public static string WaitFor(string text, float seconds = 10)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            string screen;
+            while (!(screen = Run("show")).Contains(text) && DateTime.Now < until)
+            {
+                PlayerHost.Wait(0.2f);
+            }
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        /// <summary>Logs in through the login scene as a user would and waits for the lobby.</summary>
+        public static void Login(string code = "1000000001", string password = "pass1234")
+        {
+            StartService();
+            Open(Static.Static_FixedVariable.SceneName_Login);
+            WaitFor("Running Version");
+            Run("type TextEmail " + code, "type TextPassword " + password, "click BtnLogin");
+            WaitFor(code);
+        }
+    }
+}
