@@ -1,0 +1,10 @@
+namespace Assets.scripts.Utility
+{
+    public enum ErrorSeverity
+    {
+        Info,
+        Warning,
+        Success,
+        Danger
+    }
+}
