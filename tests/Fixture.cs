@@ -90,7 +90,7 @@ namespace Tests
             Open(Static.Static_FixedVariable.SceneName_Login);
             WaitFor("Running Version");
             Run("type TextEmail " + code, "type TextPassword " + password, "click BtnLogin");
-            WaitFor(code);
+            WaitFor("RetailerText [text] \"" + code);
         }
     }
 }
