@@ -355,6 +355,7 @@ public class gameSelection : MonoBehaviour
                             item.gameObject.SetActive(gameList.ActiveInGame);
                         }
                     }
+                    FocusLastSelectedItem();
                 }
                 else
                 {
