@@ -35,6 +35,13 @@ namespace Tests
             Scenes.RegisterAll();
         }
 
+        /// <summary>Runs the constructor above when the tests load, before a test without the fixture can use a client type.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Fixture).TypeHandle);
+        }
+
         /// <summary>Starts the service unless it runs (a fresh one after StopService, with new state).</summary>
         public static void StartService(int latestVersion = 17, bool forceUpdate = false)
         {
@@ -83,11 +90,16 @@ namespace Tests
             return screen;
         }
 
-        /// <summary>Logs in through the login scene as a user would and waits for the lobby.</summary>
-        public static void Login(string code = "1000000001", string password = "pass1234")
+        /// <summary>Logs in through the login scene as a user would and waits for the lobby; fromStart comes
+        /// through the start page and terms, which place the preserved PrintHandler as the Player does.</summary>
+        public static void Login(string code = "1000000001", string password = "pass1234", bool fromStart = false)
         {
             StartService();
-            Open(Static.Static_FixedVariable.SceneName_Login);
+            Open(fromStart ? Static.Static_FixedVariable.SceneName_Home : Static.Static_FixedVariable.SceneName_Login);
+            if (fromStart)
+            {
+                Run("click BtnPlay", "click BtnAgree");
+            }
             WaitFor("Running Version");
             Run("type TextEmail " + code, "type TextPassword " + password, "click BtnLogin");
             WaitFor("RetailerText [text] \"" + code);
