@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.Common;
 using Assets.scripts.Games;
@@ -37,8 +36,7 @@ namespace Player
 
         static void Build(GameType game)
         {
-            bool tc = game == GameType.Triple_Chance, ar = game == GameType.Amerikan_Roulette, ab = game == GameType.FunAB;
-            Add<Camera>("Main Camera").tag = "MainCamera";
+            Add<Camera>("MainCamera").tag = "MainCamera";
             var c = Obj("Canvas");
             c.AddComponent<CanvasScaler>();
             if (Application.platform == RuntimePlatform.Android)
@@ -76,7 +74,7 @@ namespace Player
             gc.txtWinPoint = Label("WinPoint", c);
 
             var chips = Obj("Chips", c);
-            foreach (var value in ab ? new[] { 10, 20, 50, 100, 500, 1000, 5000 } : new[] { 1, 5, 10, 20, 50, 100, 500, 1000 })
+            foreach (var value in game == GameType.FunAB ? new[] { 10, 20, 50, 100, 500, 1000, 5000 } : new[] { 1, 5, 10, 20, 50, 100, 500, 1000 })
             {
                 var chip = Img("Chip" + value, chips).gameObject.AddComponent<CasinoChip>();
                 chip.gameObject.AddComponent<Animator>();
@@ -84,38 +82,72 @@ namespace Player
                 chip.txtChipText = Label("Text", chip.gameObject);
             }
 
-            // Buttons with left and right click (3D buttons): home, board helpers, rows and columns.
-            ButtonHome Press(string name, GameObject parent, UnityAction left, UnityAction right = null)
+            var cards = Static_ResultList.ResultList_FunAB.Select(Kit.Sprite).ToArray();
+            var history = Obj("Results", c);
+            gc._OldResultList = Enumerable.Range(0, 10).Select(i =>
             {
-                var b = Img(name, parent).gameObject.AddComponent<ButtonHome>();
-                b.gameObject.AddComponent<Animator>();
-                Label("Text", b.gameObject, name.ToUpper());
-                b.OnButton_Click.AddListener(left);
-                if (right != null)
+                var r = Add<OldResultCard>("Result_" + i, history);
+                r.gameType = game;
+                r.txtDrawTime = Label("DrawTime", r.gameObject);
+                r.txtMultiply = Label("Multiply", r.gameObject);
+                if (game == GameType.FunAB)
                 {
-                    b.OnButton_RightClick.AddListener(right);
+                    r.imgResult = Img("Card", r.gameObject);
+                    r.resultImages = cards;
+                    return r;
                 }
-                return b;
-            }
-            void Focusable(GameObject go, string rowColName, bool rowOrCol)
-            {
-                var k = go.AddComponent<CardsKeyboardHandler>();
-                k.RowColName = rowColName;
-                k.IsRowOrCol = rowOrCol;
-                Set(k, "FocusFrame", Obj("Focus", go, false));
-            }
-            // Row/column entry: its name is what RowColMultiValueChange and the keyboard grid read.
-            void RowCol(GameObject parent, string name)
-            {
-                Focusable(Press(name, parent, () => gc.ButtonClickLeft_SelectRowCol(name), () => gc.ButtonClickRight_SelectRowCol(name)).gameObject, name, true);
-            }
+                r.ResultText = Label("Result", r.gameObject);
+                if (game == GameType.Triple_Chance)
+                {
+                    r.ResultText2 = Label("Result2", r.gameObject);
+                    r.ResultText3 = Label("Result3", r.gameObject);
+                }
+                return r;
+            }).ToArray();
 
-            var buttons = Obj("Buttons", c);
-            Button Animated(Button b)
+            Buttons(game, c, gc);
+            Board(game, Obj("Board", c), gc, popup);
+            Set(Add<BoardScaller>("BoardScaller", c), "Board", Stage(game, c, gc, cards).transform);
+            Windows(c, gc, popup);
+        }
+
+        /// <summary>A button with left and right click (a 3D button): home, board helpers, rows and columns.</summary>
+        static ButtonHome Press(string name, GameObject parent, UnityAction left, UnityAction right = null)
+        {
+            var b = Img(name, parent).gameObject.AddComponent<ButtonHome>();
+            b.gameObject.AddComponent<Animator>();
+            Label("Text", b.gameObject, name);
+            b.OnButton_Click.AddListener(left);
+            if (right != null)
             {
-                b.gameObject.AddComponent<Animator>();
-                return b;
+                b.OnButton_RightClick.AddListener(right);
             }
+            return b;
+        }
+
+        static void Focusable(GameObject go, string rowColName, bool rowOrCol)
+        {
+            var k = go.AddComponent<CardsKeyboardHandler>();
+            k.RowColName = rowColName;
+            k.IsRowOrCol = rowOrCol;
+            Set(k, "FocusFrame", Obj("Focus", go, false));
+        }
+
+        /// <summary>Row/column entry: its name is what RowColMultiValueChange and the keyboard grid read.</summary>
+        static void RowCol(GameObject parent, string name, GameController gc)
+        {
+            Focusable(Press(name, parent, () => gc.ButtonClickLeft_SelectRowCol(name), () => gc.ButtonClickRight_SelectRowCol(name)).gameObject, name, true);
+        }
+
+        static Button Animated(Button b)
+        {
+            b.gameObject.AddComponent<Animator>();
+            return b;
+        }
+
+        static void Buttons(GameType game, GameObject c, GameController gc)
+        {
+            var buttons = Obj("Buttons", c);
             Set(gc, "BetButton", Animated(Btn("Bet", buttons, gc.ButtonClick_Bet, "BET")));
             Set(gc, "CancelButton", Animated(Btn("Clear", buttons, gc.ButtonClick_Clear, "CLEAR")));
             Set(gc, "CancelSpecificButton", Btn("ClearLast", buttons, gc.ButtonClick_ClearLastItem, "CLEAR LAST"));
@@ -129,12 +161,13 @@ namespace Player
             Set(gc, "WheelZoomOnButton", Btn("ZoomOn", buttons, () => gc.WheelZoomChange(true), "ZOOM ON"));
             Set(gc, "WheelZoomOffButton", Btn("ZoomOff", buttons, () => gc.WheelZoomChange(false), "ZOOM OFF"));
             Press("Home", buttons, gc.Event_BackToSelectionScene);
-            foreach (var random in tc ? new[] { "5_1", "10_2", "10_3" } : ab ? new[] { "1_1" } : new[] { "3_1", "5_1" })
+            var randoms = game == GameType.Triple_Chance ? new[] { "5_1", "10_2", "10_3" } : game == GameType.FunAB ? new[] { "1_1" } : new[] { "3_1", "5_1" };
+            foreach (var random in randoms)
             {
                 Btn("Random_" + random, buttons, () => gc.ButtonClick_Random(random), "RANDOM " + random);
             }
-            // Index parity: in Spin to Win the list starts at "0", in roulette at "1", so "e_1" picks the odd numbers there.
-            var helpers = ar ? new[] { ("Low", "l"), ("High", "h"), ("Odd", "e"), ("Even", "o"), ("Red", "r"), ("Black", "b") }
+            // By list index: Spin to Win's chance 1 starts at "0", roulette's at "1", so there "e_1" picks the odd numbers.
+            var helpers = game == GameType.Amerikan_Roulette ? new[] { ("Low", "l"), ("High", "h"), ("Odd", "e"), ("Even", "o"), ("Red", "r"), ("Black", "b") }
                 : game == GameType.Spin_to_Win ? new[] { ("Low", "l"), ("High", "h"), ("Odd", "o"), ("Even", "e") } : new (string, string)[0];
             foreach (var (name, code) in helpers)
             {
@@ -146,33 +179,11 @@ namespace Player
             {
                 Btn(name, tools, action, name.ToUpper());
             }
+        }
 
-            var cardSprites = Static_ResultList.ResultList_FunAB.Select(Kit.Sprite).ToArray();
-            var history = Obj("Results", c);
-            gc._OldResultList = Enumerable.Range(0, 10).Select(i =>
-            {
-                var r = Add<OldResultCard>("Result_" + i, history);
-                r.gameType = game;
-                r.txtDrawTime = Label("DrawTime", r.gameObject);
-                r.txtMultiply = Label("Multiply", r.gameObject);
-                if (ab)
-                {
-                    r.imgResult = Img("Card", r.gameObject);
-                    r.resultImages = cardSprites;
-                }
-                else
-                {
-                    r.ResultText = Label("Result", r.gameObject);
-                }
-                if (tc)
-                {
-                    r.ResultText2 = Label("Result2", r.gameObject);
-                    r.ResultText3 = Label("Result3", r.gameObject);
-                }
-                return r;
-            }).ToArray();
-
-            var board = Obj("Board", c);
+        /// <summary>The bet spots at the positions of Static_Keyboard's grids, with their row/column entries and tabs.</summary>
+        static void Board(GameType game, GameObject board, GameController gc, popupScript popup)
+        {
             PlayCards Card(GameObject parent, string item, int chance, int row, int col, int tab = 0)
             {
                 var p = Img("Item_" + item, parent).gameObject.AddComponent<PlayCards>();
@@ -185,20 +196,13 @@ namespace Player
                 p.txtItem = Label("TxtItem", p.gameObject, item);
                 p.txtCount = Label("TxtCount", p.gameObject);
                 p.Quantity_Changed.AddListener(gc.UpdateTotalText);
-                Set(p, "ChipMovingAnimation", ar);
+                Set(p, "ChipMovingAnimation", game == GameType.Amerikan_Roulette);
                 Focusable(p.gameObject, item, false);
                 gc._CardList.Add(p);
                 return p;
             }
-            // A square board of "PRC" spots (prefix, row, column) with its row and column entries.
-            void Grid(GameObject parent, string prefix, int chance, int tab)
-            {
-                for (int i = 0; i < 100; i++)
-                {
-                    Card(parent, prefix + i.ToString("00"), chance, i / 10, i % 10, tab);
-                }
-            }
-            if (tc)
+
+            if (game == GameType.Triple_Chance)
             {
                 var single = Obj("Single", board);
                 var two = Obj("Double", board);
@@ -207,24 +211,28 @@ namespace Player
                 {
                     Card(single, d.ToString(), 1, 0, d);
                 }
-                Grid(two, "", 2, 0);
-                for (int t = 0; t < 10; t++)
+                // Chance 2 "RC" and chance 3 "TRC" on tab T: row R, column C.
+                for (int t = -1; t < 10; t++)
                 {
-                    Grid(Obj("Page_" + t, three), t.ToString(), 3, t);
+                    var page = t < 0 ? two : Obj("Page_" + t, three);
+                    for (int i = 0; i < 100; i++)
+                    {
+                        Card(page, (t < 0 ? "" : t.ToString()) + i.ToString("00"), t < 0 ? 2 : 3, i / 10, i % 10, Math.Max(t, 0));
+                    }
                 }
                 foreach (var (parent, chance) in new[] { (two, 2), (three, 3) })
                 {
                     for (int i = 0; i < 10; i++)
                     {
-                        RowCol(parent, "r_" + i + "_" + chance);
-                        RowCol(parent, "c_" + i + "_" + chance);
+                        RowCol(parent, "r_" + i + "_" + chance, gc);
+                        RowCol(parent, "c_" + i + "_" + chance, gc);
                     }
                 }
                 var tabs = gc.tabControl = three.AddComponent<TabController>();
                 Set(tabs, "TabPanels", Enumerable.Range(0, 10).Select(t => three.transform.Find("Page_" + t).gameObject).ToArray());
                 Set(tabs, "TabButtons", Enumerable.Range(0, 10).Select(t => Btn("Tab_" + t, three, () => tabs.ButtonMouseClick(t), t + "00-" + t + "99").GetComponent<Image>()).ToArray());
             }
-            else if (ar)
+            else if (game == GameType.Amerikan_Roulette)
             {
                 // 0 and 00 sit apart from chance 1, so the low/high halves and the 2-to-1 rows hold 1..36 only.
                 Card(board, "0", 2, 0, 0);
@@ -236,72 +244,77 @@ namespace Player
                 }
                 for (int row = 0; row < 3; row++)
                 {
-                    RowCol(board, "r_" + row + "_1");
+                    RowCol(board, "r_" + row + "_1", gc);
                 }
             }
             else
             {
-                var items = ab ? new[] { "A", "B" } : Static_ResultList.ResultList_SC.ToArray();
+                var items = game == GameType.FunAB ? new[] { "A", "B" } : Static_ResultList.ResultList_SC.ToArray();
                 for (int i = 0; i < items.Length; i++)
                 {
                     Card(board, items[i], 1, 0, i);
                 }
             }
+        }
 
-            // The result: wheel (with the ball for Spin to Win, the preview for roulette) or the card deal.
-            GameObject stage;
-            if (ab)
+        /// <summary>The result: the wheel (with the ball for Spin to Win, the preview and flying chip for roulette) or the card deal.</summary>
+        static GameObject Stage(GameType game, GameObject c, GameController gc, Sprite[] cards)
+        {
+            if (game == GameType.FunAB)
             {
                 var deal = Add<AndarBaharResult>("CardDeal", c);
-                stage = deal.gameObject;
+                var stage = deal.gameObject;
                 stage.AddComponent<AudioSource>();
                 Set(deal, "EventCompleteListener", gc);
                 Set(deal, "SpinAnimator", Add<Animator>("Shuffle", stage));
                 var dealer = Add<Animator>("Deal", stage);
                 Set(deal, "DealAnimator", dealer);
                 Set(deal, "Card_Center", Img("CenterCard", stage));
-                Set(deal, "resultImages", cardSprites);
+                Set(deal, "resultImages", cards);
                 Set(deal, "CardsStack", Enumerable.Range(0, 10).Select(i => Img("Stack_" + i, dealer.gameObject)).ToArray());
                 Set(deal, "WomenDealer", Img("Dealer", stage));
                 Set(gc, "FunABResultWindow", deal);
+                return stage;
             }
-            else
-            {
-                var wheel = gc._ResultWheel = Add<SpinWheel>("Wheel", c);
-                stage = wheel.gameObject;
-                Set(wheel, "EventCompleteListener", gc);
-                Set(wheel, "Wheels", Enumerable.Range(0, tc ? 3 : 1).Select(i => Obj("Ring_" + i, stage).transform).ToArray());
-                Set(wheel, "ResultText", Label("Result", stage));
-                Set(wheel, "MultiplyText", Label("Multiply", stage));
-                if (ar)
-                {
-                    Set(wheel, "RouletteBall", Obj("Ball", stage));
-                    var preview = Add<RoulettePreview>("LastResult", c);
-                    Set(preview, "ResultText", Label("Result", preview.gameObject));
-                    Set(preview, "DrawTimeText", Label("DrawTime", preview.gameObject));
-                    Set(preview, "MultiplyText", Label("Multiply", preview.gameObject));
-                    Set(gc, "LastResultPreview", preview);
-                    var fly = Img("FlyingChip", c);
-                    var ani = fly.gameObject.AddComponent<ChipPositionAni>();
-                    Set(ani, "imageSelf", fly);
-                    foreach (var v in new[] { 10, 25, 50, 100, 500, 1000, 5000, 10000 })
-                    {
-                        Set(ani, "chipImage_" + v, Kit.Sprite("chip_" + v));
-                    }
-                }
-                else if (!tc)
-                {
-                    var ball = gc._BallSphere = Add<BallSphere>("BallSphere", c);
-                    ball.gameObject.AddComponent<Animator>();
-                    ball.ResultText = Label("Result", ball.gameObject);
-                    Set(ball, "BallImagesN", new[] { Kit.Sprite("ball_1"), Kit.Sprite("ball_2"), Kit.Sprite("ball_3") });
-                    Set(ball, "BallImagesX", Kit.Sprite("ball_x"));
-                    Set(ball, "LastResult", Img("LastBall", ball.gameObject));
-                    Add<SphereScript>("Sphere", ball.gameObject);
-                }
-            }
-            Set(Add<BoardScaller>("BoardScaller", c), "Board", stage.transform);
 
+            var wheel = gc._ResultWheel = Add<SpinWheel>("Wheel", c);
+            var rings = game == GameType.Triple_Chance ? 3 : 1;
+            Set(wheel, "EventCompleteListener", gc);
+            Set(wheel, "Wheels", Enumerable.Range(0, rings).Select(i => Obj("Ring_" + i, wheel.gameObject).transform).ToArray());
+            Set(wheel, "ResultText", Label("Result", wheel.gameObject));
+            Set(wheel, "MultiplyText", Label("Multiply", wheel.gameObject));
+            if (game == GameType.Amerikan_Roulette)
+            {
+                Set(wheel, "RouletteBall", Obj("Ball", wheel.gameObject));
+                var preview = Add<RoulettePreview>("LastResult", c);
+                Set(preview, "ResultText", Label("Result", preview.gameObject));
+                Set(preview, "DrawTimeText", Label("DrawTime", preview.gameObject));
+                Set(preview, "MultiplyText", Label("Multiply", preview.gameObject));
+                Set(gc, "LastResultPreview", preview);
+                var fly = Img("FlyingChip", c);
+                var ani = fly.gameObject.AddComponent<ChipPositionAni>();
+                Set(ani, "imageSelf", fly);
+                foreach (var v in new[] { 10, 25, 50, 100, 500, 1000, 5000, 10000 })
+                {
+                    Set(ani, "chipImage_" + v, Kit.Sprite("chip_" + v));
+                }
+            }
+            else if (game == GameType.Spin_to_Win)
+            {
+                var ball = gc._BallSphere = Add<BallSphere>("BallSphere", c);
+                ball.gameObject.AddComponent<Animator>();
+                ball.ResultText = Label("Result", ball.gameObject);
+                Set(ball, "BallImagesN", new[] { "ball_1", "ball_2", "ball_3" }.Select(Kit.Sprite).ToArray());
+                Set(ball, "BallImagesX", Kit.Sprite("ball_x"));
+                Set(ball, "LastResult", Img("LastBall", ball.gameObject));
+                Add<SphereScript>("Sphere", ball.gameObject);
+            }
+            return wheel.gameObject;
+        }
+
+        /// <summary>The windows shown on demand: win message, claim window (with its QR camera), advance draws.</summary>
+        static void Windows(GameObject c, GameController gc, popupScript popup)
+        {
             var win = Obj("WinMsg", c, false);
             Set(gc._WinMsgBox = win.AddComponent<WinMsgBox>(), "txtWinPoint", Label("TxtWin", win));
 
