@@ -1,13 +1,17 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Check box that flips when pressed, before the Button click on the same object reads it.
+/// Check box that flips when pressed; OnValueChanged tells its listener (the erase switch's
+/// GameController.ButtonClick_Erase) of every change, by press or by code.
 /// </summary>
 public class CheckButton : MonoBehaviour, IPointerDownHandler
 {
     [SerializeField]
     private GameObject CheckMark;
+
+    public UnityEvent OnValueChanged = new UnityEvent();
 
     private bool _isChecked;
 
@@ -22,6 +26,8 @@ public class CheckButton : MonoBehaviour, IPointerDownHandler
             {
                 CheckMark.SetActive(value);
             }
+
+            OnValueChanged.Invoke();
         }
     }
 

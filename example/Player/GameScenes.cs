@@ -15,7 +15,8 @@ namespace Player
     /// <summary>
     /// The four game scenes the lobby opens, under their Windows and Android names: what their scene
     /// files would hold, made by one builder per game. Typed names: chips "Chip5", spots "Item_7",
-    /// rows/columns "r_3_2"/"c_4_3", tabs "Tab_3", buttons "Bet", "Clear", "Random_5_1", "Odd", ...
+    /// rows/columns "r_3_2"/"c_4_3", tabs "Tab_3", buttons "Bet", "Clear", "Random_5_1", "Odd", ...;
+    /// the Nth advance draw's toggle "Draw(Clone)/Selected#N".
     /// </summary>
     public static class GameScenes
     {
@@ -155,9 +156,10 @@ namespace Player
             Btn("Double", buttons, gc.ButtonClick_Double, "DOUBLE");
             Set(gc, "TakeButton", Animated(Btn("Take", buttons, gc.ButtonClick_Take, "TAKE")).GetComponent<Animator>());
             Btn("Advance", buttons, gc.ButtonClick_Advance, "ADVANCE");
-            var erase = Btn("Erase", buttons, gc.ButtonClick_Erase, "ERASE");
+            var erase = Btn("Erase", buttons, null, "ERASE");
             gc._EraseButton = erase.gameObject.AddComponent<CheckButton>();
             Set(gc._EraseButton, "CheckMark", Obj("Check", erase.gameObject, false));
+            gc._EraseButton.OnValueChanged.AddListener(gc.ButtonClick_Erase);
             Set(gc, "WheelZoomOnButton", Btn("ZoomOn", buttons, () => gc.WheelZoomChange(true), "ZOOM ON"));
             Set(gc, "WheelZoomOffButton", Btn("ZoomOff", buttons, () => gc.WheelZoomChange(false), "ZOOM OFF"));
             Press("Home", buttons, gc.Event_BackToSelectionScene);

@@ -266,6 +266,7 @@ namespace Assets.scripts.Common
         private void ClickEvent(PointerEventData.InputButton btn, bool longPress = false)
         {
             if (Static_RuntimeVariable.LockUserInput) return;
+            if (Static_RuntimeVariable.EraseModeEnabled) btn = PointerEventData.InputButton.Right;
             // Any bet change clears the winner and result highlights from the last round.
             Animate_ClearAll();
 

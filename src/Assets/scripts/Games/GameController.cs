@@ -817,6 +817,7 @@ namespace Assets.scripts.Games
                             CancelButton.GetComponent<Animator>().SetBool("Animate", false);
                         }
 
+                        _HealthBar.RefreshBalance(0);
                         RepeatDontRebet = true;
                     }
 
