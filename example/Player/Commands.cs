@@ -146,14 +146,24 @@ namespace Player
             return path;
         }
 
-        /// <summary>The first active object whose path is NAME or ends with /NAME; an inactive one only when allowed and no active one matches.</summary>
+        /// <summary>The first active object whose path is NAME or ends with /NAME (NAME#N: the Nth such object, counted from 1);
+        /// an inactive one only when allowed and no active one matches.</summary>
         public static GameObject Find(string name, bool activeOnly = true)
         {
             if (name == null)
             {
                 throw new CommandError("a NAME is needed");
             }
-            var matches = All().Where(g => PathOf(g) == name || PathOf(g).EndsWith("/" + name)).ToList();
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0)
+            {
+                name = name.Substring(0, hash);
+            }
+            else
+            {
+                nth = 1;
+            }
+            var matches = All().Where(g => PathOf(g) == name || PathOf(g).EndsWith("/" + name)).Skip(nth - 1).ToList();
             var found = matches.FirstOrDefault(g => g.activeInHierarchy) ?? (activeOnly ? null : matches.FirstOrDefault());
             if (found == null)
             {

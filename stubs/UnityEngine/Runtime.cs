@@ -134,7 +134,7 @@ namespace UnityEngine
             {
                 return;
             }
-            var scripts = Subtree(go, false).Where(g => g.activeSelf)
+            var scripts = Subtree(go, false).Where(g => g == go || g.activeSelf)
                 .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (var mb in scripts)
             {
@@ -521,9 +521,10 @@ namespace UnityEngine
                     Send(mb, "Start");
                 }
             }
-            foreach (var mb in scripts)
+            // A script enabled during this loop gets its first Update in the next frame.
+            foreach (var mb in scripts.Where(mb => mb.started && mb.enableCalled).ToArray())
             {
-                if (mb.started && mb.enableCalled && Alive(mb))
+                if (mb.enableCalled && Alive(mb))
                 {
                     Send(mb, "Update");
                 }
