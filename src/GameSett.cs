@@ -103,7 +103,7 @@ public class GameSett : MonoBehaviour
         if (!string.IsNullOrEmpty(IP))
         {
             _printerNameList = new Dictionary<string, string>();
-            _printerNameList.Add(PrinterName ,IP);
+            _printerNameList.Add(IP, PrinterName);
             List<TMP_Dropdown.OptionData> list = new List<TMP_Dropdown.OptionData>();
             list.Add(new TMP_Dropdown.OptionData() { text = PrinterName });
             printerDropdown.options = list;
