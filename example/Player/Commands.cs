@@ -202,6 +202,7 @@ namespace Player
                 case Image i when all: return "[image] " + (i.sprite != null ? i.sprite.name : "(none)") + " fill " + i.fillAmount.ToString(CultureInfo.InvariantCulture) + " colour " + i.color;
                 case Image i: return i.sprite != null ? "[image] " + i.sprite.name : null;
                 case Button b when all: return "[button] " + (b.interactable ? "interactable" : "not interactable");
+                case Camera cam when all: return "[camera] size " + cam.orthographicSize.ToString(CultureInfo.InvariantCulture);
                 case Animator a when all: return "[animator] " + (a.Parameters.Count == 0 ? "(no parameters)" : string.Join(" ", a.Parameters.Select(p => p.Key + "=" + p.Value)));
                 default: return null;
             }
@@ -342,7 +343,7 @@ namespace Player
             {
                 float d = 100 + step * i;
                 PlayerHost.SetTouches(Finger(0, centre + Vector2.left * d, Vector2.left * step), Finger(1, centre + Vector2.right * d, Vector2.right * step));
-                PlayerHost.Frame();
+                PlayerHost.Wait(1f / 30);
             }
             PlayerHost.SetTouches();
         }
