@@ -94,6 +94,17 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Awake/OnEnable of a new script: now, or after the scene builder returns while one runs.</summary>
+        private static void Wake(MonoBehaviour mb)
+        {
+            if (Building)
+            {
+                mb.deferred = true;
+                deferredScripts.Add(mb);
+            }
+            Activate(mb);
+        }
+
         internal static void Deactivate(MonoBehaviour mb, bool stopCoroutines)
         {
             if (mb.enableCalled)
@@ -170,12 +181,7 @@ namespace UnityEngine
             go.components.Add(c);
             if (c is MonoBehaviour mb)
             {
-                if (Building)
-                {
-                    mb.deferred = true;
-                    deferredScripts.Add(mb);
-                }
-                Activate(mb);
+                Wake(mb);
             }
             return c;
         }
@@ -351,12 +357,7 @@ namespace UnityEngine
             }
             foreach (var mb in made)
             {
-                if (Building)
-                {
-                    mb.deferred = true;
-                    deferredScripts.Add(mb);
-                }
-                Activate(mb);
+                Wake(mb);
             }
             return map;
         }
