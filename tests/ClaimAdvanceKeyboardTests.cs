@@ -15,23 +15,11 @@ namespace Tests
 
         static string Run(params string[] lines) => Fixture.Run(lines);
 
-        /// <summary>Until this game's draw details are in and it takes bets for at least 12 more seconds.</summary>
-        static void WaitForBetting()
-        {
-            Fixture.WaitFor("GameID [text]");
-            var until = DateTime.Now.AddSeconds(45);
-            while ((Static_RuntimeVariable.LockUserInput || (Static_RuntimeVariable.Draw_Data.DrawTime - DateTime.Now).TotalSeconds < 12) && DateTime.Now < until)
-            {
-                PlayerHost.Wait(0.5f);
-            }
-        }
-
         /// <summary>From the lobby into that game, ready to bet.</summary>
         static void Play(string game)
         {
-            Fixture.WaitFor(game);
-            Run("click " + game);
-            WaitForBetting();
+            Fixture.OpenGame(game);
+            Fixture.WaitForBetting();
         }
 
         /// <summary>From the start, with the printer saved in the lobby settings, into that game. Retailer 2 claims
@@ -39,7 +27,8 @@ namespace Tests
         static void Enter(string game, string code = Retailer2, string password = "pass5678")
         {
             Fixture.Login(code, password, true);
-            Run("click BtnSettings", "click BtnGameSettings", "click BtnSearchPrinter", "type PrinterDropdown HOIN-80 Printer", "click BtnSavePrinter", "click BtnBack");
+            Fixture.SavePrinter();
+            Run("click BtnBack");
             Play(game);
         }
 
@@ -100,7 +89,7 @@ namespace Tests
             printed = Run("key Escape", "show");
             Assert.DoesNotContain("[scene]", printed);
             Assert.DoesNotContain("ClaimWindow", printed);
-            WaitForBetting();
+            Fixture.WaitForBetting();
             Assert.Contains("active True", Run("key F5", "show ClaimWindow"));
             Assert.Contains("active False", Run("key F5", "show ClaimWindow"));
         }
@@ -147,10 +136,10 @@ namespace Tests
             Assert.Contains("Board Cleared.", Run("key F2", "show Popup"));
             Assert.Contains("[scene] sceneTicketDetails", Run("key F8"));
             Run("load sceneGameNumbTC");
-            WaitForBetting();
+            Fixture.WaitForBetting();
             Assert.Contains("[scene] sceneLogData", Run("key F9"));
             Run("load sceneGameNumbTC");
-            WaitForBetting();
+            Fixture.WaitForBetting();
             Assert.Contains("[scene] sceneGameSelection", Run("key Escape"));
         }
 
@@ -159,7 +148,7 @@ namespace Tests
             Run("click Settings", "click CheckAutoBetLocal", "click BtnSave");
             Fixture.WaitFor("Settings saved");
             Run("click BtnBack");
-            WaitForBetting();
+            Fixture.WaitForBetting();
         }
 
         [Fact]
@@ -182,7 +171,7 @@ namespace Tests
             foreach (var (tool, scene) in new[] { ("Tickets", "sceneTicketDetails"), ("Log", "sceneLogData"), ("Reports", "sceneTicketDetails"), ("Settings", "sceneSettings"), ("Password", "scenePassword") })
             {
                 Assert.Contains("[scene] " + scene, Run("click " + tool, "load sceneGameFunAndarBahar"));
-                WaitForBetting();
+                Fixture.WaitForBetting();
             }
         }
     }

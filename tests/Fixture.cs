@@ -90,6 +90,32 @@ namespace Tests
             return screen;
         }
 
+        /// <summary>Opens the game from the lobby once its button shows; returns the screen once its draw details are in.</summary>
+        public static string OpenGame(string button)
+        {
+            WaitFor(button);
+            Run("click " + button);
+            return WaitFor("GameID [text] \"");
+        }
+
+        /// <summary>Until this game's draw details are in and it takes bets for at least 12 more seconds.</summary>
+        public static void WaitForBetting()
+        {
+            WaitFor("GameID [text]");
+            var until = DateTime.Now.AddSeconds(45);
+            while ((Static.Static_RuntimeVariable.LockUserInput || Static.Static_RuntimeVariable.Draw_Data == null
+                || (Static.Static_RuntimeVariable.Draw_Data.DrawTime - DateTime.Now).TotalSeconds < 12) && DateTime.Now < until)
+            {
+                PlayerHost.Wait(0.5f);
+            }
+        }
+
+        /// <summary>Lobby settings: search, choose and save the printer, which connects it; returns the output and the popup.</summary>
+        public static string SavePrinter()
+        {
+            return Run("click BtnSettings", "click BtnGameSettings", "click BtnSearchPrinter", "type PrinterDropdown HOIN-80 Printer", "click BtnSavePrinter", "show Popup");
+        }
+
         /// <summary>Logs in through the login scene as a user would and waits for the lobby; fromStart comes
         /// through the start page and terms, which place the preserved PrintHandler as the Player does.</summary>
         public static void Login(string code = "1000000001", string password = "pass1234", bool fromStart = false)

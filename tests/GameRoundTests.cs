@@ -29,14 +29,6 @@ namespace Tests
 
         static float SecondsLeft => (float)(Static_RuntimeVariable.Draw_Data.DrawTime - DateTime.Now).TotalSeconds;
 
-        /// <summary>Opens the game from the lobby and waits for its draw details.</summary>
-        static string Open(string button)
-        {
-            Fixture.WaitFor(button);
-            Run("click " + button);
-            return Fixture.WaitFor("GameID [text] \"");
-        }
-
         /// <summary>Logs in on a fresh service (no tickets yet, its first draw about 30 s away) and opens the game.</summary>
         static void Enter(string button, RuntimePlatform platform = RuntimePlatform.WindowsPlayer)
         {
@@ -46,14 +38,14 @@ namespace Tests
             {
                 Fixture.Open(Lobby, platform);
             }
-            Open(button);
+            Fixture.OpenGame(button);
         }
 
         [Fact]
         public void EnteringShowsDrawCountdownAndLastResultsInEachGamesLayout()
         {
             Fixture.Login();
-            Open("BtnAndarBahar");
+            Fixture.OpenGame("BtnAndarBahar");
             Run("click Home");
             Fixture.WaitFor("BtnAndarBahar");
             Assert.Contains("active False", Run("click BtnAndarBahar", "show FlashMsg"));
@@ -128,7 +120,7 @@ namespace Tests
             Assert.Equal("0", Text("Total"));
 
             Fixture.Open(Lobby, RuntimePlatform.Android);
-            Open("BtnTripleChance");
+            Fixture.OpenGame("BtnTripleChance");
             Run("click Tab_3");
             Assert.Contains("active True", Run("show Page_3"));
             Assert.Contains("active False", Run("show Page_0"));
@@ -202,7 +194,7 @@ namespace Tests
             Run("click Item_7", "click Bet");
             Fixture.WaitFor(Static_FixedVariable.Message_TicketPostSucceded);
             Fixture.Login();
-            Open("BtnRoulette");
+            Fixture.OpenGame("BtnRoulette");
             Fixture.WaitFor("Item_7/TxtCount [text] \"1\"");
             Run("click Item_8", "click Bet");
             Assert.Equal("7=1", Board());
@@ -217,7 +209,7 @@ namespace Tests
             Enter("BtnAndarBahar");
             Run("click Home");
             PlayerHost.Wait(SecondsLeft - 9);
-            Open("BtnAndarBahar");
+            Fixture.OpenGame("BtnAndarBahar");
             Run("click Item_A", "click Bet");
             Assert.Equal(Static_FixedVariable.Message_BetTimeOver, Text("Popup/TxtMessage"));
             Fixture.StopService();

@@ -23,30 +23,6 @@ namespace Tests
     {
         const string Retailer2 = "1000000002", Password2 = "pass5678";
 
-        /// <summary>Until the open draw takes bets for at least 12 more seconds.</summary>
-        static void WaitForBetting()
-        {
-            var until = DateTime.Now.AddSeconds(40);
-            while ((Static_RuntimeVariable.LockUserInput || Static_RuntimeVariable.Draw_Data == null || (Static_RuntimeVariable.Draw_Data.DrawTime - DateTime.Now).TotalSeconds < 12) && DateTime.Now < until)
-            {
-                PlayerHost.Wait(0.5f);
-            }
-        }
-
-        /// <summary>Opens a game from the lobby once the service's game list shows it; waits for its draw details.</summary>
-        static void OpenGame(string button)
-        {
-            Fixture.WaitFor(button);
-            Fixture.Run("click " + button);
-            Fixture.WaitFor("Timer/GameID [text]");
-        }
-
-        /// <summary>Lobby settings: search, choose and save the printer, which connects it.</summary>
-        static string SavePrinter()
-        {
-            return Fixture.Run("click BtnSettings", "click BtnGameSettings", "click BtnSearchPrinter", "type PrinterDropdown HOIN-80 Printer", "click BtnSavePrinter", "show Popup");
-        }
-
         [Fact]
         public void SettingsShowTheRetailersFlagsAndSaveSendsThem()
         {
@@ -68,8 +44,8 @@ namespace Tests
         public void SettingsOpenedFromAGameGoBackToIt()
         {
             Fixture.Login(Retailer2, Password2);
-            OpenGame("BtnSpinToWin");
-            WaitForBetting();
+            Fixture.OpenGame("BtnSpinToWin");
+            Fixture.WaitForBetting();
             Assert.Contains("[scene] sceneSettings", Fixture.Run("click Settings"));
             Assert.Contains("[scene] sceneGameFunTarget", Fixture.Run("click BtnBack"));
         }
@@ -84,7 +60,7 @@ namespace Tests
             Assert.Contains("Printer not selected.", screen);
             Assert.DoesNotContain("[print]", screen);
 
-            Assert.Contains("Bluetooth connected", SavePrinter());
+            Assert.Contains("Bluetooth connected", Fixture.SavePrinter());
             Assert.Contains("[print] EVLAVO CLIENT", Fixture.Run("click BtnTestPrint"));
             Assert.Contains("PrinterDropdown [dropdown] \"HOIN-80 Printer\"", Fixture.Run("click BtnBack", "click BtnSettings", "click BtnGameSettings", "show"));
 
@@ -118,11 +94,10 @@ namespace Tests
         public void TicketReceiptPrintsTwoItemsARow()
         {
             Fixture.Login(Retailer2, Password2, true);
-            SavePrinter();
+            Fixture.SavePrinter();
             Fixture.Run("click BtnBack");
-            Fixture.WaitFor("BtnSpinToWin");
-            OpenGame("BtnSpinToWin");
-            WaitForBetting();
+            Fixture.OpenGame("BtnSpinToWin");
+            Fixture.WaitForBetting();
             var printed = Fixture.Run("click Item_7", "click Item_3", "click Item_5", "click Bet", "wait 2").Replace("\r", "");
             Assert.Contains("[print] Spin to Win\n[print] Draw Name:   Spin to Win", printed);
             Assert.Contains("[print] 3-1    5-1\n[print] 7-1\n[print] [QR ", printed);
@@ -135,7 +110,7 @@ namespace Tests
             Static_PrinterVariable.IsConnected = false;
             Assert.DoesNotContain("[print]", Fixture.Run("load SceneMigrationWindow", "click BtnPrintSample"));
             Fixture.Run("load sceneGameSelection");
-            SavePrinter();
+            Fixture.SavePrinter();
             var printed = Fixture.Run("load SceneMigrationWindow", "click BtnPrintSample").Replace("\r", "");
             Assert.Contains("[print] TEST\n[print] Draw Name:   TEST", printed);
             Assert.Contains("[print] Ticket ID#\n[print] **Ticket not for sale**\n[print] [cut]", printed);
@@ -164,8 +139,8 @@ namespace Tests
         public void GamePointerAndViewPartsOnWindows()
         {
             Fixture.Login(Retailer2, Password2);
-            OpenGame("BtnRoulette");
-            WaitForBetting();
+            Fixture.OpenGame("BtnRoulette");
+            Fixture.WaitForBetting();
             var chip = Commands.Find("FlyingChip").GetComponent<Image>();
             Fixture.Run("click Chip10", "click Item_7");
             Assert.True(chip.enabled && chip.sprite.name == "chip_10");
@@ -174,7 +149,7 @@ namespace Tests
             Assert.Contains("Total [text] \"10\"", Fixture.Run("rclick Odd", "show"));
             Assert.Contains("[scene] sceneGameSelection", Fixture.Run("click Home"));
 
-            OpenGame("BtnSpinToWin");
+            Fixture.OpenGame("BtnSpinToWin");
             Assert.Contains("FlashMsg active True", Fixture.Run("show FlashMsg"));
             var sphere = Commands.Find("Sphere").transform;
             float angle = sphere.eulerAngles.y;
@@ -251,7 +226,7 @@ namespace Tests
             // A fresh service opens a draw of 30 s, so the first check, 5 s after the lobby opened, finds the game not locked.
             Fixture.StopService();
             Fixture.Login(Retailer2, Password2);
-            OpenGame("BtnSpinToWin");
+            Fixture.OpenGame("BtnSpinToWin");
             var before = Static_RuntimeVariable.Retailer_Data.Balance;
             using (var http = new HttpClient())
             {
