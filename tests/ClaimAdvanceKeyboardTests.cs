@@ -97,6 +97,8 @@ namespace Tests
         [Fact]
         public void AdvanceDrawsMultiplyTheTotalAndEachGetsATicket()
         {
+            // A fresh service: no earlier ticket is paid out (auto claim) while the shown balance is checked.
+            Fixture.StopService();
             Enter("BtnSpinToWin");
             var before = Balance();
             Run("click Item_4", "click Advance", "wait 1", "click Draw(Clone)/Selected#2", "click Draw(Clone)/Selected#3");
