@@ -502,6 +502,7 @@ public class GameKeyboardController : MonoBehaviour
                     break;
                 // Other games keep their board type; only the focus returns to (0,0).
                 default:
+                    SetItemFocusByPosition(_CurrentKeyboardPosition, false);
                     _CurrentKeyboardPosition = new Tuple<int, int>(0, 0);
                     SetItemFocusByPosition(_CurrentKeyboardPosition, true);
                     break;

@@ -143,6 +143,13 @@ namespace Tests
             Run("load sceneGameNumbTC");
             Fixture.WaitForBetting();
             Assert.Contains("[scene] sceneGameSelection", Run("key Escape"));
+            // A single-board game: the board-change key takes the focus off Item_21, and after a move the digit goes to Item_26 only.
+            Play("BtnRoulette");
+            Run(new[] { "key RightArrow", "key RightArrow", "key RightArrow", "key F10", "key DownArrow" }.Concat(Enumerable.Repeat("key RightArrow", 9)).Append("key Alpha5").ToArray());
+            Assert.Contains("Item_21/Focus active False", Run("show Item_21/Focus"));
+            Assert.Contains("[text] \"\"", Run("show Item_21/TxtCount"));
+            Assert.Contains("[text] \"5\"", Run("show Item_26/TxtCount"));
+            Assert.Contains("[text] \"5\"", Run("show Total"));
         }
 
         static void ToggleAutoBet()

@@ -289,8 +289,8 @@ namespace Assets.scripts.Timer
 					}
 				}
 
-				// Each cue fires once in a one-second window; a frame longer than a second can
-				// jump past a window and skip that cue.
+				// Each cue fires once in a one-second window (the second collection in a half-second
+				// one); a frame longer than a second can jump past a window and skip that cue.
 				if (!_LastChanceTriggered && _TimeLeft > 15 && _TimeLeft < 16)
 				{
 					audioSource.PlayOneShot(ClipLastChance);
@@ -309,8 +309,8 @@ namespace Assets.scripts.Timer
 					_NoMoreBetTriggeredSecond = true;
 				}
 
-				// Collect-result fires 2 to 3 s after the draw, before start-spin at 0 to 1 s
-				// after it.
+				// Collect-result fires 2 to 3 s after the draw and its second collection 2.5 to 3 s,
+				// both after start-spin at 0 to 1 s after it.
 				if (!_CollectResultTriggered && _TimeLeft > -3 && _TimeLeft < -2)
 				{
 					EventCompleteListener.Event_OnTimer_CollectResult();
