@@ -34,32 +34,30 @@ namespace Tests
 
         static decimal Balance() => decimal.Parse(Regex.Match(Run("show Timer/Balance"), "\\[text\\] \"([0-9.]+)\"").Groups[1].Value);
 
-        /// <summary>Bets in that game as the commands set the board and returns the printed ticket number; then (after
-        /// the draw when asked) the terminal starts again, as the bet locks that game until its draw, and opens Triple Chance.</summary>
-        static string Ticket(string game, bool afterDraw, params string[] commands)
+        /// <summary>Bets in that game as the commands set the board and returns the printed ticket number and (after the
+        /// draw's result when asked) its jackpot multiplier; then the terminal starts again, as the bet locks that game until
+        /// its draw, and opens Triple Chance.</summary>
+        static (string number, int jackpot) Ticket(string game, bool afterDraw, params string[] commands)
         {
             Enter(game, "1000000001", "pass1234");
             var ticket = Regex.Match(Run(commands.Append("click Bet").Append("wait 1").ToArray()), "Ticket ID#(\\d+)").Groups[1].Value;
             Assert.NotEqual("", ticket);
-            if (afterDraw)
-            {
-                PlayerHost.Wait(Math.Max(0, (float)(Static_RuntimeVariable.Draw_Data.DrawTime - DateTime.Now).TotalSeconds) + 1);
-            }
+            var jackpot = afterDraw ? Fixture.Jackpot(Static_RuntimeVariable.Draw_Data.GameID) : 1;
             Fixture.Login(fromStart: true);
             Play("BtnTripleChance");
-            return ticket;
+            return (ticket, jackpot);
         }
 
         [Fact]
         public void ClaimWindowClaimsAWonTicketAfterItsDraw()
         {
-            // Low and High cover every Spin to Win number, so the ticket wins; retailer 1 claims by hand.
-            var ticket = Ticket("BtnSpinToWin", true, "click Low", "click High");
+            // Low and High cover every Spin to Win number, so the ticket wins 9 times the draw's jackpot; retailer 1 claims by hand.
+            var (ticket, jackpot) = Ticket("BtnSpinToWin", true, "click Low", "click High");
             var before = Balance();
             var printed = Run("click Barcode", "type TicketNo " + ticket, "click Claim", "wait 1", "show Popup");
-            Assert.Contains("Ticket " + ticket + " claimed: 9 points", printed);
-            Assert.Contains("[print] Claim Point:   9", printed);
-            Assert.Equal(before + 9, Balance());
+            Assert.Contains("Ticket " + ticket + " claimed: " + 9 * jackpot + " points", printed);
+            Assert.Contains("[print] Claim Point:   " + 9 * jackpot, printed);
+            Assert.Equal(before + 9 * jackpot, Balance());
             Run("click Claim");
             Fixture.WaitFor("Ticket already claimed");
             Assert.Contains("Cancellation not allowed.", Run("click CancelTicket", "wait 1", "show Popup"));
@@ -69,7 +67,7 @@ namespace Tests
         public void ClaimWindowCancelsBeforeTheDrawRefusesBadNumbersAndAnswersKeysAndScans()
         {
             // On a draw far ahead, so that the ticket locks no draw the other tests play.
-            var ticket = Ticket("BtnRoulette", false, "click Item_7", "click Advance", "wait 1", "click Draw(Clone)/Selected#28");
+            var ticket = Ticket("BtnRoulette", false, "click Item_7", "click Advance", "wait 1", "click Draw(Clone)/Selected#28").number;
             var before = Balance();
             Assert.Contains("ClaimWindow active True", Run("key F5", "show ClaimWindow"));
             Assert.Contains("Enter barcode.", Run("key F6", "show Popup"));

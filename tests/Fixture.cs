@@ -110,6 +110,19 @@ namespace Tests
             }
         }
 
+        /// <summary>Runs frames until that draw's result is in; returns the jackpot multiplier the service declared for it (1 for "N").</summary>
+        public static int Jackpot(int draw)
+        {
+            var until = DateTime.Now.AddSeconds(40);
+            while (Static.Static_RuntimeVariable.Result_Data?.GameID != draw && DateTime.Now < until)
+            {
+                PlayerHost.Wait(0.2f);
+            }
+            Assert.Equal(draw, Static.Static_RuntimeVariable.Result_Data?.GameID);
+            var multiply = Static.Static_RuntimeVariable.Result_Data.JackpotMultiply;
+            return multiply == "N" ? 1 : int.Parse(multiply.TrimEnd('X'));
+        }
+
         /// <summary>Lobby settings: search, choose and save the printer, which connects it; returns the output and the popup.</summary>
         public static string SavePrinter()
         {

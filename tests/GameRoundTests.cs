@@ -158,7 +158,7 @@ namespace Tests
                 Run("click BtnBack");
                 Fixture.WaitFor("GameID [text] \"");
                 int draw = Static_RuntimeVariable.Draw_Data.GameID;
-                // Chance 1 on every digit: a sure win of 9, left on the board for auto bet to place at "no more bets".
+                // Chance 1 on every digit: a sure win of 9 times the draw's jackpot, left on the board for auto bet to place at "no more bets".
                 Run(Enumerable.Range(0, 10).Select(d => "click Item_" + d).ToArray());
                 Fixture.WaitFor(Static_FixedVariable.Message_TicketPostSucceded, 30);
                 Assert.Contains("Animate=True", Run("show Timer"));
@@ -166,7 +166,8 @@ namespace Tests
                 Fixture.WaitFor(Static_FixedVariable.Message_WheelSpinMessage, 15);
                 Assert.Contains("scale (1.50, 1.50, 1.50)", Run("show Wheel"));
 
-                var screen = Fixture.WaitFor("TxtWin [text] \"9\"", 15);
+                var win = 9 * Fixture.Jackpot(draw);
+                var screen = Fixture.WaitFor("TxtWin [text] \"" + win + "\"", 15);
                 var result = Static_RuntimeVariable.Result_Data.Result;
                 Assert.Contains("Wheel/Result [text] \"" + result + "\"", screen);
                 Assert.Contains("Winner=True", Run("show Item_" + result[2]));
@@ -174,10 +175,10 @@ namespace Tests
 
                 screen = Fixture.WaitFor("GameID [text] \"" + (draw + 1) + "\"", 10);
                 Assert.Contains("Result_0/Result [text] \"" + result + "\"", screen);
-                Assert.Contains("WinPoint [text] \"9\"", screen);
+                Assert.Contains("WinPoint [text] \"" + win + "\"", screen);
                 Assert.Contains("Animate=True", Run("show Take"));
                 Run("click Take");
-                Fixture.WaitFor("Balance [text] \"9999\"");
+                Fixture.WaitFor("Balance [text] \"" + (9990 + win) + "\"");
                 Run("click Repeat");
                 Assert.Equal(Each(Enumerable.Range(0, 10)), Board());
             }
