@@ -1,9 +1,7 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Player;
 using Static;
-using UnityEngine;
 using Xunit;
 
 namespace Tests
