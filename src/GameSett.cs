@@ -1,6 +1,7 @@
 using Assets.scripts.Utility;
 using Models;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Static;
 using Static_Printer;
 using System;
@@ -261,9 +262,12 @@ public class GameSett : MonoBehaviour
     private IEnumerator ChangePasswordApi(Common_Request Common_Request, string OldPassword, string NewPassword)
     {
         UTF8Encoding encoding = new UTF8Encoding();
-        byte[] body = encoding.GetBytes(JsonConvert.SerializeObject(Common_Request));
+        JObject request = JObject.FromObject(Common_Request);
+        request["OldPass"] = OldPassword;
+        request["NewPass"] = NewPassword;
+        byte[] body = encoding.GetBytes(JsonConvert.SerializeObject(request));
 
-        string requestURL = string.Format(Static_ServiceVariable.ServiceURL_RetailerPasswordChange, Uri.EscapeDataString(OldPassword), Uri.EscapeDataString(NewPassword));
+        string requestURL = Static_ServiceVariable.ServiceURL_RetailerPasswordChange;
 
         using (UnityWebRequest www = UnityWebRequest.Get(requestURL))
         {

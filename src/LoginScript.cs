@@ -133,7 +133,8 @@ public class LoginScript : MonoBehaviour
     }
     /// <summary>
     /// Shared by the button and the Enter key. While input is locked it only shows a please-wait
-    /// message, so a login cannot start before the version check has passed.
+    /// message, so a login cannot start before the version check has passed or while another
+    /// login is pending.
     /// </summary>
     public void LoginValidate()
     {
@@ -155,6 +156,7 @@ public class LoginScript : MonoBehaviour
             PopupDialog.ShowPopup(Static_FixedVariable.Message_EnterPassword, ErrorSeverity.Warning, true);
             return;
         }
+        Static.Static_RuntimeVariable.LockUserInput = true;
         StartCoroutine(CallLoginApi(tmail, tpwd));
     }
     /// <summary>
@@ -256,6 +258,7 @@ public class LoginScript : MonoBehaviour
                     // A rejected login clears any earlier retailer data, so stale credentials are
                     // not reused.
                     Static.Static_RuntimeVariable.Retailer_Data_clear();
+                    Static.Static_RuntimeVariable.LockUserInput = false;
                     PopupDialog.ShowPopup(responseData.Message, ErrorSeverity.Warning, true);
                 }
             }
@@ -291,6 +294,7 @@ public class LoginScript : MonoBehaviour
                 else
                 {
                     Static.Static_RuntimeVariable.Retailer_Data_clear();
+                    Static.Static_RuntimeVariable.LockUserInput = false;
                     PopupDialog.ShowPopup(responseData.Message, ErrorSeverity.Warning, true);
                 }
             }

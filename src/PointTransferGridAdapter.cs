@@ -26,6 +26,8 @@ public class PointTransferGridAdapter : GridAdapter<GridParams, PointTransferVie
     protected override void UpdateCellViewsHolder(PointTransferViewsHolder newOrRecycled)
     {
         var model = Data[newOrRecycled.ItemIndex];
+        if (newOrRecycled.RowClick)
+            newOrRecycled.RowClick.onClick.RemoveAllListeners();
         if (this.Inbox)
         {
             newOrRecycled.AccountNo.text = model.SenderCode.ToString();

@@ -1,8 +1,8 @@
 using Assets.scripts.Utility;
 using Models;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Static;
-using System;
 using System.Collections;
 using System.Text;
 using UnityEngine;
@@ -59,9 +59,11 @@ public class PointTransferScript : MonoBehaviour
 
     IEnumerator PointTransferSend(string receiver, int point, string password)
     {
-        byte[] dataInByte = new UTF8Encoding().GetBytes(JsonConvert.SerializeObject(Static_RuntimeVariable.Common_Request));
+        JObject request = JObject.FromObject(Static_RuntimeVariable.Common_Request);
+        request["TransferFromPass"] = password;
+        byte[] dataInByte = new UTF8Encoding().GetBytes(JsonConvert.SerializeObject(request));
 
-        string url = string.Format(Static_ServiceVariable.ServiceURL_PointTransferSend, Static_RuntimeVariable.Retailer_Data.Code, Uri.EscapeDataString(password), receiver, point);
+        string url = string.Format(Static_ServiceVariable.ServiceURL_PointTransferSend, Static_RuntimeVariable.Retailer_Data.Code, receiver, point);
 
         using (var www = UnityWebRequest.Get(url))
         {

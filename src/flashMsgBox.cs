@@ -11,7 +11,7 @@ public class FlashMsgBox : MonoBehaviour, IPointerClickHandler
 {
     float ShowTime = 1.0f;
 
-    void Start()
+    void OnEnable()
     {
         StartCoroutine(ShowMsg());
     }

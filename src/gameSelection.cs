@@ -107,6 +107,9 @@ public class gameSelection : MonoBehaviour
             x.gameObject.SetActive(false);
         });
 
+        // Awake has shown the error when there is no retailer
+        if (Static_RuntimeVariable.Retailer_Data == null) return;
+
         // Assign Retailer
         RetailerText.text = Static_RuntimeVariable.Retailer_Data.Code;
 
@@ -511,7 +514,7 @@ public class gameSelection : MonoBehaviour
 
             if (scrollRect != null)
             {
-                scrollRect.horizontalNormalizedPosition = Mathf.Clamp(((1f / (gameList.Count - 1))) * Static_RuntimeVariable.LobbyPageSelectedGameIndex, 0, 1f);
+                scrollRect.horizontalNormalizedPosition = Mathf.Clamp(((1f / Mathf.Max(1, gameList.Count - 1))) * Static_RuntimeVariable.LobbyPageSelectedGameIndex, 0, 1f);
             }
 
             return;
@@ -522,7 +525,7 @@ public class gameSelection : MonoBehaviour
 
         if (scrollRect != null)
         {
-            scrollRect.horizontalNormalizedPosition = Mathf.Clamp(((1f / (gameList.Count - 1))) * Static_RuntimeVariable.LobbyPageSelectedGameIndex, 0, 1f);
+            scrollRect.horizontalNormalizedPosition = Mathf.Clamp(((1f / Mathf.Max(1, gameList.Count - 1))) * Static_RuntimeVariable.LobbyPageSelectedGameIndex, 0, 1f);
         }
 
     }

@@ -66,6 +66,7 @@ public class popupScript : MonoBehaviour, IPointerClickHandler
         this.gameObject.SetActive(true);
 
         audioSource = audioSource == null ? GetComponent<AudioSource>() : audioSource;
+        _animator = _animator == null ? GetComponent<Animator>() : _animator;
 
         Image _image = GetComponent<Image>();
 
@@ -105,6 +106,7 @@ public class popupScript : MonoBehaviour, IPointerClickHandler
         if (_animator != null && animate == true)
             _animator.SetTrigger("Animate");
 
+        StopAllCoroutines();
         StartCoroutine(DisableAfterShow());
     }
 

@@ -78,6 +78,8 @@ namespace Tests
             Fixture.Login();
             Fixture.Run("click BtnSettings", "click BtnChangePassword");
             Assert.Contains("Password cannot be blank.", Fixture.Run("click BtnChange", "show Popup"));
+            // A popup shown again within the show time stays its whole time.
+            Assert.Contains("Popup active True", Fixture.Run("wait 3", "click BtnChange", "wait 2.5", "show Popup"));
             Fixture.Run("type TxtOldPassword pass1234", "type TxtNewPassword abcdef", "type TxtNewPasswordRe abcdeg");
             Assert.Contains("Password not matched.", Fixture.Run("click BtnChange", "show Popup"));
             Fixture.Run("type TxtNewPassword abc", "type TxtNewPasswordRe abc");
@@ -233,9 +235,9 @@ namespace Tests
                 var login = new RetailerLogin_Request { AccessCode = Static_ServiceVariable.AccessCode, Code = Retailer2, Password = Password2 };
                 var answer = http.PostAsync(Static_ServiceVariable.ServiceURL_RetailerLogin, new StringContent(JsonConvert.SerializeObject(login), Encoding.UTF8, "application/json")).Result;
                 var token = JsonConvert.DeserializeObject<RetailerLogin_Response>(answer.Content.ReadAsStringAsync().Result).AuthToken;
-                var send = new HttpRequestMessage(HttpMethod.Get, string.Format(Static_ServiceVariable.ServiceURL_PointTransferSend, Retailer2, Password2, "1000000001", 100))
+                var send = new HttpRequestMessage(HttpMethod.Get, string.Format(Static_ServiceVariable.ServiceURL_PointTransferSend, Retailer2, "1000000001", 100))
                 {
-                    Content = new StringContent(JsonConvert.SerializeObject(new Common_Request { AccessCode = Static_ServiceVariable.AccessCode, AuthToken = token }), Encoding.UTF8, "application/json"),
+                    Content = new StringContent(JsonConvert.SerializeObject(new { AccessCode = Static_ServiceVariable.AccessCode, AuthToken = token, TransferFromPass = Password2 }), Encoding.UTF8, "application/json"),
                 };
                 Assert.Contains("\"Status\":true", http.Send(send).Content.ReadAsStringAsync().Result);
             }

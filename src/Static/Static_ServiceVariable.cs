@@ -45,10 +45,10 @@ namespace Static
         public static string ServiceURL_GetRecentResult { get; } = ServiceBaseURL + "api/Client/GetRecentResult";
         public static string ServiceURL_RetailerLogout { get; } = ServiceBaseURL + "api/Client/RetailerLogout";
         /// <summary>
-        /// Passwords travel in the query string, so callers must escape them before formatting, or
-        /// characters like &amp; and = split the parameters.
+        /// Both passwords travel in the JSON body as OldPass and NewPass, not in the query string,
+        /// so they stay out of request logs.
         /// </summary>
-        public static string ServiceURL_RetailerPasswordChange { get; } = ServiceBaseURL + "api/Client/RetailerPasswordChange?OldPass={0}&NewPass={1}";
+        public static string ServiceURL_RetailerPasswordChange { get; } = ServiceBaseURL + "api/Client/RetailerPasswordChange";
         public static string ServiceURL_RetailerTicketList { get; } = ServiceBaseURL + "api/Client/RetailerTicketList?Date={0}&UnclaimOnly={1}";
         public static string ServiceURL_RetailerTicketDetails { get; } = ServiceBaseURL + "api/Client/RetailerTicketDetails?TicketID={0}";
         public static string ServiceURL_RetailerSaleReport { get; } = ServiceBaseURL + "api/Client/RetailerSaleReport?FromDate={0}&ToDate={1}";
@@ -79,10 +79,10 @@ namespace Static
         public static string ServiceURL_TestPrintStatusUpdate { get; } = ServiceBaseURL + "api/Client/TestPrintStatusUpdate";
 
         /// <summary>
-        /// Four placeholders: sender, sender password, receiver, points; the password needs the
-        /// same escaping as the change-password call.
+        /// Three placeholders: sender, receiver, points; the sender's password travels in the JSON
+        /// body as TransferFromPass, as with the change-password call.
         /// </summary>
-        public static string ServiceURL_PointTransferSend { get; } = ServiceBaseURL + "api/Client/PointTransferSend?TransferFrom={0}&TransferFromPass={1}&TransferTo={2}&TransferPoint={3}";
+        public static string ServiceURL_PointTransferSend { get; } = ServiceBaseURL + "api/Client/PointTransferSend?TransferFrom={0}&TransferTo={1}&TransferPoint={2}";
         public static string ServiceURL_PointTransferReceive { get; } = ServiceBaseURL + "api/Client/PointTransferReceive?TransferID={0}&IsReceived={1}";
         public static string ServiceURL_PointTransferListReceive { get; } = ServiceBaseURL + "api/Client/PointTransferListReceive?UserID={0}";
         public static string ServiceURL_PointTransferListSent { get; } = ServiceBaseURL + "api/Client/PointTransferListSent?UserID={0}";

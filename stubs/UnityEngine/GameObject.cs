@@ -170,6 +170,11 @@ namespace UnityEngine
             return Runtime.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Runtime.Coroutines.RemoveAll(c => ReferenceEquals(c.owner, this));
+        }
+
         public void Invoke(string methodName, float time)
         {
             InvokeRepeating(methodName, time, 0f);

@@ -32,6 +32,11 @@ namespace UnityEngine.Events
             calls.Remove(call);
         }
 
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
         protected Delegate[] Calls => calls.ToArray();
     }
 
