@@ -27,7 +27,7 @@ namespace Assets.scripts.common
 
         public virtual void Awake()
         {
-            if (instance == null)
+            if (instance == null || instance == this)
             {
                 // The cast gives null if this is not a T, leaving instance unset and letting later
                 // Awakes claim it.

@@ -14,15 +14,17 @@ namespace Assets.scripts.Print
     public class AndroidPrintWrapper : MonoBehaviour
     {
         private AndroidJavaObject _mAndroidJavaObject;
+        private PrinterCallback _mPrinterCallback;
         public AndroidJavaObject MAndroidJavaObject
         {
             get
             {
                 // Created lazily, so after Destroy or SavePrinterAddress any access rebuilds the
-                // Java object.
+                // Java object through getInstance with the callbacks Init was given.
                 if (_mAndroidJavaObject == null)
                 {
-                    _mAndroidJavaObject = new AndroidJavaObject("com.example.hoinprinterlib.HoinPrinter");
+                    AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+                    _mAndroidJavaObject = new AndroidJavaClass("com.example.hoinprinterlib.HoinPrinter").CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, _mPrinterCallback);
                 }
 
                 return _mAndroidJavaObject;
@@ -38,7 +40,8 @@ namespace Assets.scripts.Print
             {
                 // Runs only when no Java object exists yet; getInstance binds the activity,
                 // communication mode and callbacks.
-                _mAndroidJavaObject = MAndroidJavaObject.CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, new PrinterCallback(actionOnState, actionOnError, actionOnEvent));
+                _mPrinterCallback = new PrinterCallback(actionOnState, actionOnError, actionOnEvent);
+                _mAndroidJavaObject = new AndroidJavaClass("com.example.hoinprinterlib.HoinPrinter").CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, _mPrinterCallback);
             }
         }
 

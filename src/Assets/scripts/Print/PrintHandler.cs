@@ -139,9 +139,8 @@ namespace Assets.scripts.Print
 
 		public void onEvent(PrinterEvent printerEvent)
 		{
-			int code = 0;
-			// The event text is parsed as a number; when that fails, code stays 0.
-			int.TryParse(printerEvent.ToString(), out code);
+			// The event's code is its Event field.
+			int code = printerEvent.Event;
 			if (code == Static_PrinterVariable.CONTEXT_ERROR)
 			{
 				Static_PrinterVariable.HasError = true;
