@@ -44,7 +44,7 @@ public class ChipPositionAni : MonoBehaviour
         {
             imageSelf.sprite = chipImage_10;
         }
-        if (chipValue == 20)
+        if (chipValue == 25)
         {
             imageSelf.sprite = chipImage_25;
         }

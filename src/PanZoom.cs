@@ -77,7 +77,7 @@ public class PanZoom : MonoBehaviour
     private Vector3 ClampCamera(Vector3 targetPosition)
     {
         float camHeight = camera.orthographicSize;
-        float camWidth = camera.orthographicSize * 1.77777778f;
+        float camWidth = camera.orthographicSize * camera.aspect;
 
         float minX = mapMinX + camWidth;
         float maxX = mapMaxX - camWidth;

@@ -87,8 +87,10 @@ namespace Tests
             Assert.True(held > 10, "a long press repeats the chip");
             Assert.Equal((5 + held).ToString(), Text("Total"));
             Assert.Equal((10000 - 5 - held).ToString(), Text("Balance"));
+            Run("hold Item_4 0.6");
+            Assert.Equal("5", Text("Item_4/TxtCount"));
 
-            Run("click Chip1000", "hold Item_3 2");
+            Run("click Chip1000", "hold Item_3 3");
             Assert.Equal("10000", Text("Item_3/TxtCount"));
             Assert.Equal(Static_FixedVariable.Message_LimitExceeded, Text("Popup/TxtMessage"));
             Assert.Equal("0", Text("Balance"));

@@ -149,6 +149,8 @@ namespace Tests
             Assert.Contains("Total [text] \"190\"", Fixture.Run("wait 0.3", "click Odd", "show"));
             Assert.False(chip.enabled);
             Assert.Contains("Total [text] \"10\"", Fixture.Run("rclick Odd", "show"));
+            Fixture.Run("click Chip25", "click Item_8");
+            Assert.Equal("chip_25", chip.sprite.name);
             Assert.Contains("[scene] sceneGameSelection", Fixture.Run("click Home"));
 
             Fixture.OpenGame("BtnSpinToWin");

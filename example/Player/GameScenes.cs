@@ -75,7 +75,7 @@ namespace Player
             gc.txtWinPoint = Label("WinPoint", c);
 
             var chips = Obj("Chips", c);
-            foreach (var value in game == GameType.FunAB ? new[] { 10, 20, 50, 100, 500, 1000, 5000 } : new[] { 1, 5, 10, 20, 50, 100, 500, 1000 })
+            foreach (var value in game == GameType.FunAB ? new[] { 10, 20, 50, 100, 500, 1000, 5000 } : new[] { 1, 5, 10, 25, 50, 100, 500, 1000 })
             {
                 var chip = Img("Chip" + value, chips).gameObject.AddComponent<CasinoChip>();
                 chip.gameObject.AddComponent<Animator>();

@@ -254,12 +254,14 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
 
+        /// <summary>Width over height of the screen, as a camera that fills it has.</summary>
+        public float aspect => (float)Screen.width / Screen.height;
+
         /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            float aspect = (float)Screen.width / Screen.height;
             var p = transform.position;
             return new Vector3(p.x + (position.x - 0.5f) * 2f * orthographicSize * aspect, p.y + (position.y - 0.5f) * 2f * orthographicSize, p.z + position.z);
         }

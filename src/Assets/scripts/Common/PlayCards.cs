@@ -204,6 +204,7 @@ namespace Assets.scripts.Common
         public void OnPointerDown(PointerEventData eventData)
         {
             held = false;
+            pressed = true;
             currentButton = eventData.button;
             // If the press lasts holdTime seconds, OnLongPress sets held and Update starts
             // repeating the click. A shorter press is handled as one click in OnPointerUp.
@@ -215,7 +216,7 @@ namespace Assets.scripts.Common
             CancelInvoke("OnLongPress");
             // A press that became a long press already added chips while it was held, so no extra
             // click is sent on release.
-            if (!held) ClickEvent(eventData.button);
+            if (!held && pressed) ClickEvent(eventData.button);
             held = false;
             // Resetting nextClickTime to 0 makes the next long press fire on its first Update,
             // without waiting out repeatRate.
@@ -227,6 +228,7 @@ namespace Assets.scripts.Common
             // Leaving the spot cancels a pending long press and any repeat, and no click is sent.
             CancelInvoke("OnLongPress");
             held = false;
+            pressed = false;
             nextClickTime = 0;
         }
 
@@ -241,6 +243,7 @@ namespace Assets.scripts.Common
         }
 
         private bool held;
+        private bool pressed;
         private float nextClickTime;
         private PointerEventData.InputButton currentButton;
 
@@ -259,9 +262,8 @@ namespace Assets.scripts.Common
         #endregion
 
         /// <summary>
-        /// A repeat with longPress true adds the chip twice in one call: once in the left branch
-        /// and again in the longPress branch. Each of the two adds is checked against the limits
-        /// separately.
+        /// A repeat with longPress true adds the chip once, in the longPress branch, checked
+        /// against the limits there.
         /// </summary>
         private void ClickEvent(PointerEventData.InputButton btn, bool longPress = false)
         {
@@ -270,7 +272,7 @@ namespace Assets.scripts.Common
             // Any bet change clears the winner and result highlights from the last round.
             Animate_ClearAll();
 
-            if (btn == PointerEventData.InputButton.Left)
+            if (btn == PointerEventData.InputButton.Left && !longPress)
             {
                 // On a single-item spot, bets on other items with the same ChanceType are set to 0
                 // before this one is raised.

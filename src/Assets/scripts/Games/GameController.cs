@@ -464,6 +464,7 @@ namespace Assets.scripts.Games
 
         public void ButtonClick_EvenOdd_Left(string RandomAndChance)
         {
+            if (Static_RuntimeVariable.LockUserInput) { return; }
 
             var parm = RandomAndChance.Split('_');
             int ChanceType = Convert.ToInt32(parm[1]);
@@ -525,6 +526,7 @@ namespace Assets.scripts.Games
 
         public void ButtonClick_EvenOdd_Right(string RandomAndChance)
         {
+            if (Static_RuntimeVariable.LockUserInput) { return; }
             var parm = RandomAndChance.Split('_');
             int ChanceType = Convert.ToInt32(parm[1]);
 
