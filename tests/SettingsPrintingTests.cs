@@ -244,7 +244,6 @@ namespace Tests
                 Assert.Contains("\"Status\":true", http.Send(send).Content.ReadAsStringAsync().Result);
             }
             Fixture.WaitFor("Balance [text] \"" + (before - 100).ToString("0.####") + "\"");
-            // Read from the popup's text: an earlier popup's timer may already have hidden it.
             Assert.Contains("Retailer balance changed.", Fixture.Run("show Popup"));
             Fixture.StopService();
         }
