@@ -114,7 +114,7 @@ namespace UnityEngine
             }
             if (stopCoroutines)
             {
-                Coroutines.RemoveAll(c => ReferenceEquals(c.owner, mb));
+                mb.StopAllCoroutines();
             }
         }
 
