@@ -143,7 +143,7 @@ public class ClaimWindow : MonoBehaviour
 
             if (www.error == null)
             {
-                TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text) as TicketClaim_Response;
+                TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text);
                 if (_res.Status == true)
                 {
                     Static_RuntimeVariable.Retailer_Data.Balance = _res.Balance;
@@ -186,7 +186,7 @@ public class ClaimWindow : MonoBehaviour
 
             if (www.error == null)
             {
-                TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text) as TicketClaim_Response;
+                TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text);
                 if (_res.Status == true)
                 {
                     Static_RuntimeVariable.Retailer_Data.Balance = _res.Balance;

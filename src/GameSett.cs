@@ -223,7 +223,7 @@ public class GameSett : MonoBehaviour
 
             if (www.error == null)
             {
-                ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text) as ResponseBase;
+                ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
                 if (_res.Status == true)
                 {
@@ -281,7 +281,7 @@ public class GameSett : MonoBehaviour
 
             if (www.error == null)
             {
-                ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text) as ResponseBase;
+                ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
                 if (_res.Status == true)
                 {

@@ -313,7 +313,7 @@ public class gameSelection : MonoBehaviour
                 var btn = GameBtnList.Where(x => x.GameID == item && x.gameObject.activeInHierarchy).FirstOrDefault();
                 if (btn != null)
                 {
-                    GameObject newObj = (GameObject)Object.Instantiate(btn.gameObject);
+                    GameObject newObj = Object.Instantiate(btn.gameObject);
 
                     //Fix for scaling issue when component is instantiated
                     newObj.transform.SetParent( btnFabGrid.transform, false);

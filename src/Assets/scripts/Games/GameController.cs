@@ -600,8 +600,8 @@ namespace Assets.scripts.Games
 
             var parm = senderName.Split('_');
             bool isRow = parm[0] == "r";
-            int? Index = Convert.ToInt32(parm[1]);
-            int? ChanceType = Convert.ToInt32(parm[2]);
+            int Index = Convert.ToInt32(parm[1]);
+            int ChanceType = Convert.ToInt32(parm[2]);
             int selectedTab = 0;
 
             if (tabControl != null)

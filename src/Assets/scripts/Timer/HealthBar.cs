@@ -333,7 +333,7 @@ namespace Assets.scripts.Timer
 			if (_frameTimer > 1f)
 			{
 				var _newTime = Math.Floor(_TimeLeftFalse) - 1d;
-				string output = TimeSpan.FromSeconds(Convert.ToDouble(_newTime)).ToString(TimeFormat);
+				string output = TimeSpan.FromSeconds(_newTime).ToString(TimeFormat);
 				txtTimeLeft.text = (_newTime > 0) ? output.ToString() : string.Empty;
 				_frameTimer = 0f;
 				if (_newTime > 0)
