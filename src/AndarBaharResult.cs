@@ -166,7 +166,7 @@ public class AndarBaharResult : MonoBehaviour
         yield return new WaitForSeconds(StopTimes.Where(x => x.Key == stopPosition).FirstOrDefault().Value);
         DealingSound.Stop();
         WomenDealer.gameObject.SetActive(false);
-        yield return new WaitForSeconds(03f);
+        yield return new WaitForSeconds(3f);
         EventCompleteListener.Event_OnResultSpinCompleted();
 
 

@@ -144,7 +144,7 @@ public class ClaimWindow : MonoBehaviour
             if (www.error == null)
             {
                 TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text);
-                if (_res.Status == true)
+                if (_res.Status)
                 {
                     Static_RuntimeVariable.Retailer_Data.Balance = _res.Balance;
                     gameController._HealthBar.RefreshBalance();
@@ -187,7 +187,7 @@ public class ClaimWindow : MonoBehaviour
             if (www.error == null)
             {
                 TicketClaim_Response _res = JsonConvert.DeserializeObject<TicketClaim_Response>(www.downloadHandler.text);
-                if (_res.Status == true)
+                if (_res.Status)
                 {
                     Static_RuntimeVariable.Retailer_Data.Balance = _res.Balance;
                     gameController._HealthBar.RefreshBalance();

@@ -77,7 +77,7 @@ public class GameKeyboardController : MonoBehaviour
             keyPressCheck = true;
         }
 
-        if (keyPressCheck == false)
+        if (!keyPressCheck)
         {
             return;
         }
@@ -216,7 +216,7 @@ public class GameKeyboardController : MonoBehaviour
             keyPressedValue = 0;
         }
 
-        if (keyPressCheck == false)
+        if (!keyPressCheck)
         {
             // Any other key, including the arrows, ends a multi-digit entry, so the next digit
             // starts a new value.
@@ -347,7 +347,7 @@ public class GameKeyboardController : MonoBehaviour
             keyPressCheck = true;
         }
 
-        if (keyPressCheck == false)
+        if (!keyPressCheck)
         {
             return;
         }

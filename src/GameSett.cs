@@ -225,7 +225,7 @@ public class GameSett : MonoBehaviour
             {
                 ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
-                if (_res.Status == true)
+                if (_res.Status)
                 {
                     Static_RuntimeVariable.Retailer_Data.IsPrintTicket = CheckPrintTicket.IsOn;
                     Static_RuntimeVariable.Retailer_Data.IsPrintCancel = CheckPrintCancel.IsOn;
@@ -283,7 +283,7 @@ public class GameSett : MonoBehaviour
             {
                 ResponseBase _res = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
-                if (_res.Status == true)
+                if (_res.Status)
                 {
                     ClearPasswordField();
                     _PopupMessageBox.ShowPopup(_res.Message, ErrorSeverity.Success);

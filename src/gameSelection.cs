@@ -467,7 +467,7 @@ public class gameSelection : MonoBehaviour
         //Arrow Select (Left/Right)
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
-            KeyboardSelectionChange(true); ;
+            KeyboardSelectionChange(true);
         }
         if (Input.GetKeyDown(KeyCode.RightArrow))
         {

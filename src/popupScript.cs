@@ -100,10 +100,10 @@ public class popupScript : MonoBehaviour, IPointerClickHandler
 
         this.txtMessage.text = Message;
 
-        if (_animator != null && animate == true)
+        if (_animator != null && animate)
             _animator.ResetTrigger("Animate");
 
-        if (_animator != null && animate == true)
+        if (_animator != null && animate)
             _animator.SetTrigger("Animate");
 
         StopAllCoroutines();

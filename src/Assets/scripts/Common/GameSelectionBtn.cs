@@ -56,13 +56,13 @@ namespace Assets.scripts.common
 
         public void OnPointerEnter(PointerEventData eventData)
         {
-            if (imageHover != null && imageHover.gameObject.activeInHierarchy == false)
+            if (imageHover != null && !imageHover.gameObject.activeInHierarchy)
                 imageHover.gameObject.SetActive(true);
         }
 
         public void OnPointerExit(PointerEventData eventData)
         {
-            if (imageHover != null && imageHover.gameObject.activeInHierarchy == true)
+            if (imageHover != null && imageHover.gameObject.activeInHierarchy)
                 imageHover.gameObject.SetActive(false);
         }
     }

@@ -150,7 +150,7 @@ namespace Assets.scripts.Common
             if (Quantity == 0)
             {
 
-                if ((txtItem != null) && (ItemPaddingUpward != 0) && Quantity == 0)
+                if ((txtItem != null) && (ItemPaddingUpward != 0))
                     txtItem.transform.localPosition = ItemBeginPosition;
 
                 if ((txtItem != null) && ChangeItemTextColor)
@@ -159,7 +159,7 @@ namespace Assets.scripts.Common
             else
             {
 
-                if ((txtItem != null) && (ItemPaddingUpward != 0) && Quantity != 0)
+                if ((txtItem != null) && (ItemPaddingUpward != 0))
                     txtItem.transform.localPosition = new Vector3(ItemBeginPosition.x, ItemBeginPosition.y + ItemPaddingUpward, ItemBeginPosition.z);
 
                 if ((txtItem != null) && ChangeItemTextColor)

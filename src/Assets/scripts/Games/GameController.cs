@@ -175,7 +175,7 @@ namespace Assets.scripts.Games
 
             if (_ResultWindow != null)
             {
-                _ResultWindow.gameObject.SetActive(false);
+                _ResultWindow.SetActive(false);
             }
 
             if (_IdleAnimation != null)
@@ -415,7 +415,7 @@ namespace Assets.scripts.Games
         public void ButtonClick_Erase()
         {
             if (Static_RuntimeVariable.LockUserInput) { return; }
-            Static_RuntimeVariable.EraseModeEnabled = _EraseButton != null ? _EraseButton.IsChecked : false;
+            Static_RuntimeVariable.EraseModeEnabled = _EraseButton != null && _EraseButton.IsChecked;
         }
 
         public void ButtonClick_Random(string RandomAndChance)
@@ -490,7 +490,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "o")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (i % 2) != 0).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where((c, i) => (i % 2) != 0).ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity + Static_RuntimeVariable.SelectedChip));
                     });
@@ -498,7 +498,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "e")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (i % 2) == 0).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where((c, i) => (i % 2) == 0).ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity + Static_RuntimeVariable.SelectedChip));
                     });
@@ -506,7 +506,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "r")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (c.customTag == "r")).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where(c => c.customTag == "r").ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity + Static_RuntimeVariable.SelectedChip));
                     });
@@ -514,7 +514,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "b")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (c.customTag == "b")).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where(c => c.customTag == "b").ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity + Static_RuntimeVariable.SelectedChip));
                     });
@@ -551,7 +551,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "o")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (i % 2) != 0).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where((c, i) => (i % 2) != 0).ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity - Static_RuntimeVariable.SelectedChip));
                     });
@@ -559,7 +559,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "e")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (i % 2) == 0).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where((c, i) => (i % 2) == 0).ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity - Static_RuntimeVariable.SelectedChip));
                     });
@@ -567,7 +567,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "r")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (c.customTag == "r")).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where(c => c.customTag == "r").ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity - Static_RuntimeVariable.SelectedChip));
                     });
@@ -575,7 +575,7 @@ namespace Assets.scripts.Games
 
                 if (parm[0] == "b")
                 {
-                    (from i in _CardList.Where(x => x.ChanceType == ChanceType) where i.ChanceType == ChanceType select i).Where((c, i) => (c.customTag == "b")).ToList().ForEach(b =>
+                    _CardList.Where(x => x.ChanceType == ChanceType).Where(c => c.customTag == "b").ToList().ForEach(b =>
                     {
                         b.SetQuantity((b.Quantity - Static_RuntimeVariable.SelectedChip));
                     });
@@ -1047,7 +1047,7 @@ namespace Assets.scripts.Games
             }
 
             if (lightBulb != null)
-                lightBulb?.SetBool("Play", false);
+                lightBulb.SetBool("Play", false);
 
             //Update balance
             if (!string.IsNullOrEmpty(Static_RuntimeVariable.Result_Data.Result))
@@ -1121,7 +1121,7 @@ namespace Assets.scripts.Games
 
             if (_ResultWindow != null)
             {
-                _ResultWindow.gameObject.SetActive(false);
+                _ResultWindow.SetActive(false);
             }
 
             if (boardScaller != null)

@@ -202,8 +202,8 @@ namespace Assets.scripts.Timer
 			// below can still fire.
 			if (_TimeLeft > (-30f) && _TimerRunning)
 			{
-				_TimeLeft -= 1 * Time.deltaTime;
-				_TimeLeftFalse -= 1 * Time.deltaTime;
+				_TimeLeft -= Time.deltaTime;
+				_TimeLeftFalse -= Time.deltaTime;
 
 				// When the display count passes zero it restarts at a full span for the next
 				// cycle.
@@ -334,7 +334,7 @@ namespace Assets.scripts.Timer
 			{
 				var _newTime = Math.Floor(_TimeLeftFalse) - 1d;
 				string output = TimeSpan.FromSeconds(_newTime).ToString(TimeFormat);
-				txtTimeLeft.text = (_newTime > 0) ? output.ToString() : string.Empty;
+				txtTimeLeft.text = (_newTime > 0) ? output : string.Empty;
 				_frameTimer = 0f;
 				if (_newTime > 0)
 				{
