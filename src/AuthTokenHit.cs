@@ -38,7 +38,6 @@ public class AuthTokenHit : Assets.scripts.common.GenericSingletonClass<AuthToke
     {
         if (!string.IsNullOrEmpty(Static.Static_RuntimeVariable.Common_Request.AuthToken))
         {
-            var retailerId = Static.Static_RuntimeVariable.Common_Request.RetailerID;
             var bodyRaw = new System.Text.UTF8Encoding().GetBytes(JsonConvert.SerializeObject(Static.Static_RuntimeVariable.Common_Request));
 
             var url = Static.Static_ServiceVariable.ServiceURL_AuthTokenHit;

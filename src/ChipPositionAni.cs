@@ -30,8 +30,7 @@ public class ChipPositionAni : MonoBehaviour
         // several match, the first one found is used.
         CasinoChip cc = FindObjectsOfType<CasinoChip>().Where(x => x.ChipValue == Static_RuntimeVariable.SelectedChip).FirstOrDefault();
         Vector3 fromPosition = cc.transform.position;
-        var ChipValue = cc.ChipValue;
-        SetImageByChipValue(ChipValue);
+        SetImageByChipValue(cc.ChipValue);
         StartCoroutine(PositionOverTime(this.transform, fromPosition, TargetPosition, AnimationDuration));
     }
 

@@ -134,40 +134,33 @@ public class OldResultCard : MonoBehaviour
                 // The image index is the result's position in the game's result list. A result not
                 // in the list gives -1 and indexing throws, so resultImages must follow the same
                 // order as the list.
-                int _Status = Static_ResultList.ResultList_12.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_12.IndexOf(Result)];
                 break;
 
             case GameType.Card_16:
             case GameType.Card16Twist:
-                int _Status16 = Static_ResultList.ResultList_16.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status16];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_16.IndexOf(Result)];
                 break;
 
             case GameType.Card_24:
-                int _Status24 = Static_ResultList.ResultList_24.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status24];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_24.IndexOf(Result)];
                 break;
 
             case GameType.Card_12Twist:
-                int _Status12Twist = Static_ResultList.ResultList_12Twist.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status12Twist];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_12Twist.IndexOf(Result)];
                 break;
 
             case GameType.Card52:
-                int _Status52 = Static_ResultList.ResultList_52.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status52];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_52.IndexOf(Result)];
                 break;
 
             case GameType.LC10:
-                int _Status10 = Static_ResultList.ResultList_LC10.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status10];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_LC10.IndexOf(Result)];
                 ResultText.text = _Result;
                 break;
 
             case GameType.LC12:
-                int _Status12 = Static_ResultList.ResultList_LC12.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status12];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_LC12.IndexOf(Result)];
                 ResultText.text = _Result;
                 break;
 
@@ -176,8 +169,7 @@ public class OldResultCard : MonoBehaviour
                 break;
 
             case GameType.LCHorse:
-                int _Status4 = Static_ResultList.ResultList_LCHR.IndexOf(Result);
-                imgResult.sprite = resultImages[_Status4];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_LCHR.IndexOf(Result)];
                 ResultText.text = _Result;
                 ResultTextHorse.text = Static_Function.GetHorseNameByResult(_Result);
                 ResultText.color = Static_Function.LCHorseColorByResult(_Result);
@@ -186,8 +178,7 @@ public class OldResultCard : MonoBehaviour
             case GameType.FunAB:
                 // The last two characters are dropped before lookup, so "AB12" is looked up as
                 // "AB". A result shorter than two characters throws.
-                int _StatusFun = Static_ResultList.ResultList_FunAB.IndexOf(Result.Substring(0, Result.Length - 2));
-                imgResult.sprite = resultImages[_StatusFun];
+                imgResult.sprite = resultImages[Static_ResultList.ResultList_FunAB.IndexOf(Result.Substring(0, Result.Length - 2))];
                 break;
         }
     }

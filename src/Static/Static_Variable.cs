@@ -244,9 +244,7 @@ namespace Static {
         public static Color LC12ColorByResult(string result) {
             string[] LC12Red = { "1", "2", "5", "6", "9", "10" };
 
-            Color SelectedColor = LC12Red.Contains(result) ? Color.red : Color.black;
-
-            return SelectedColor;
+            return LC12Red.Contains(result) ? Color.red : Color.black;
         }
 
         /// <summary>
@@ -255,9 +253,7 @@ namespace Static {
         public static Color LCHorseColorByResult(string result) {
             string[] LC12Red = { "1", "3", "5", "7", "9", "11" };
 
-            Color SelectedColor = LC12Red.Contains(result) ? Color.red : Color.black;
-
-            return SelectedColor;
+            return LC12Red.Contains(result) ? Color.red : Color.black;
         }
 
         /// <summary>

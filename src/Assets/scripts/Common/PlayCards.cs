@@ -299,8 +299,7 @@ namespace Assets.scripts.Common
 
                 if (ChipMovingAnimation)
                 {
-                    var ChipPositionAni = FindObjectOfType<ChipPositionAni>();
-                    ChipPositionAni.StartChipAnimation(transform.position);
+                    FindObjectOfType<ChipPositionAni>().StartChipAnimation(transform.position);
                 }
 
                 if ((txtItem != null) && (ItemPaddingUpward != 0) && (Quantity != 0))
@@ -361,8 +360,7 @@ namespace Assets.scripts.Common
                 audioSource.PlayOneShot(clipClick);
                 if (ChipMovingAnimation)
                 {
-                    var ChipPositionAni = FindObjectOfType<ChipPositionAni>();
-                    ChipPositionAni.StartChipAnimation(transform.position);
+                    FindObjectOfType<ChipPositionAni>().StartChipAnimation(transform.position);
                 }
 
                 if ((txtItem != null) && (ItemPaddingUpward != 0) && (Quantity != 0))

@@ -609,7 +609,7 @@ namespace Assets.scripts.Games
                 selectedTab = tabControl.selectedIndex;
             }
 
-            List<PlayCards> PlayCardsList = new List<PlayCards>();
+            List<PlayCards> PlayCardsList;
             if (ChanceType == 3 && (Static_RuntimeVariable.SelectedGameType == GameType.TripleTwist || Static_RuntimeVariable.SelectedGameType == GameType.Triple_Chance))
             {
                 if (isRow)
