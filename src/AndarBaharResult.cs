@@ -98,10 +98,10 @@ public class AndarBaharResult : MonoBehaviour
         WomenDealer.gameObject.SetActive(true);
         DealingSound.PlayOneShot(SpinSound);
         SpinAnimator.gameObject.SetActive(true);
-        StartCoroutine(privateSpin());
+        StartCoroutine(StartSpinAnimation());
     }
 
-    IEnumerator privateSpin()
+    IEnumerator StartSpinAnimation()
     {
         yield return new WaitForEndOfFrame();
         SpinAnimator.SetBool("Animate", true);
@@ -148,9 +148,9 @@ public class AndarBaharResult : MonoBehaviour
 
         DealingSound.PlayOneShot(DealSound);
 
-        var n = Static.Static_ResultList.ResultList_FunAB.Where(x => x.StartsWith(subResult.Substring(0, subResult.Length - 1))).ToList();
+        var sameRankCards = Static.Static_ResultList.ResultList_FunAB.Where(x => x.StartsWith(subResult.Substring(0, subResult.Length - 1))).ToList();
 
-        var demoCards = Static.Static_ResultList.ResultList_FunAB.Except(n).ToList();
+        var demoCards = Static.Static_ResultList.ResultList_FunAB.Except(sameRankCards).ToList();
 
         var rdm = new System.Random();
 

@@ -58,15 +58,15 @@ public class AuthTokenHit : Assets.scripts.common.GenericSingletonClass<AuthToke
 
                     if (resultResponse != null && resultResponse.Common_Balance != Static.Static_RuntimeVariable.Retailer_Data.Balance)
                     {
-                        var oBj = FindObjectOfType<Assets.scripts.Games.GameController>();
+                        var gameController = FindObjectOfType<Assets.scripts.Games.GameController>();
 
-                        if (oBj != null && !Static.Static_RuntimeVariable.LockUserInput)
+                        if (gameController != null && !Static.Static_RuntimeVariable.LockUserInput)
                         {
                             Static.Static_RuntimeVariable.Retailer_Data.Balance = resultResponse.Common_Balance;
-                            var curSelectedCardCount = oBj._CardList.Sum(x => x.Quantity);
+                            var curSelectedCardCount = gameController._CardList.Sum(x => x.Quantity);
 
-                            oBj._HealthBar.RefreshBalance(curSelectedCardCount);
-                            oBj._PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_BalanceUpdated, Assets.scripts.Utility.ErrorSeverity.Success, false);
+                            gameController._HealthBar.RefreshBalance(curSelectedCardCount);
+                            gameController._PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_BalanceUpdated, Assets.scripts.Utility.ErrorSeverity.Success, false);
                         }
                     }
                 }

@@ -34,8 +34,8 @@ public class BallSphere : MonoBehaviour
 
         if (Static_RuntimeVariable.SelectedGameType == GameType.Spin_to_Win)
         {
-            var randomCard = new System.Random();
-            LastResult.sprite = BallImagesN[randomCard.Next(BallImagesN.Length)];
+            var random = new System.Random();
+            LastResult.sprite = BallImagesN[random.Next(BallImagesN.Length)];
         }
     }
 
@@ -88,8 +88,8 @@ public class BallSphere : MonoBehaviour
             }
             if (Static_RuntimeVariable.SelectedGameType == GameType.Spin_to_Win)
             {
-                var randomCard = new System.Random();
-                LastResult.sprite = BallImagesN[randomCard.Next(BallImagesN.Length)];
+                var random = new System.Random();
+                LastResult.sprite = BallImagesN[random.Next(BallImagesN.Length)];
             }
         }
         else

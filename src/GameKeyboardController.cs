@@ -129,11 +129,11 @@ public class GameKeyboardController : MonoBehaviour
     {
         string selectItem = Static_Keyboard.MovementGridItem(Static_RuntimeVariable.SelectedGameType, _selectedBoardType, position);
 
-        CardsKeyboardHandler _TaggetKeyboardHandler = _KeyboardItemList.Where(x => x.RowColName == selectItem).FirstOrDefault();
+        CardsKeyboardHandler targetHandler = _KeyboardItemList.Where(x => x.RowColName == selectItem).FirstOrDefault();
 
-        if (_TaggetKeyboardHandler != null)
+        if (targetHandler != null)
         {
-            _TaggetKeyboardHandler.gameObject.GetComponent<CardsKeyboardHandler>().SetFocus(value);
+            targetHandler.gameObject.GetComponent<CardsKeyboardHandler>().SetFocus(value);
         }
     }
 
@@ -239,13 +239,13 @@ public class GameKeyboardController : MonoBehaviour
         if (CurrentPosCardKeyboard.IsRowOrCol)
         {
             //Keyboard input On Row or Column
-            string ControllerName = CurrentPosCardKeyboard.gameObject.name;
+            string itemName = CurrentPosCardKeyboard.gameObject.name;
 
             if (Input.GetKeyDown(KeyCode.Delete) || Input.GetKeyDown(KeyCode.Backspace))
             {
                 // Resetting TempQnty to 0 also means the next digit starts a fresh value.
                 CurrentPosCardKeyboard.TempQnty = 0;
-                controller.RowColMultiValueChange(ControllerName, CurrentPosCardKeyboard.TempQnty, Static_Function.MathAction.Fixed);
+                controller.RowColMultiValueChange(itemName, CurrentPosCardKeyboard.TempQnty, Static_Function.MathAction.Fixed);
             }
             else
             {
@@ -256,14 +256,14 @@ public class GameKeyboardController : MonoBehaviour
                 {
                     //On Focus continous key input work like 1 press then 5 so that the result is 15
                     int ConvValue = Convert.ToInt32(CurrentPosCardKeyboard.TempQnty.ToString() + keyPressedValue.ToString());
-                    controller.RowColMultiValueChange(ControllerName, ConvValue, Static_Function.MathAction.Fixed);
+                    controller.RowColMultiValueChange(itemName, ConvValue, Static_Function.MathAction.Fixed);
 
                     CurrentPosCardKeyboard.TempQnty = ConvValue;
                 }
                 else
                 {
                     //Default 0 or new key press
-                    controller.RowColMultiValueChange(ControllerName, keyPressedValue, Static_Function.MathAction.Fixed);
+                    controller.RowColMultiValueChange(itemName, keyPressedValue, Static_Function.MathAction.Fixed);
                     CurrentPosCardKeyboard.TempQnty = keyPressedValue;
                 }
             }

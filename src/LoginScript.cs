@@ -189,23 +189,23 @@ public class LoginScript : MonoBehaviour
     {
         // The server platform code is 2 for Windows, 3 for Android, 4 for iOS and 5 for everything
         // else, the editor included. The initial 1 is always overwritten.
-        int platfromID = 1;
+        int platformID = 1;
         string deviceid = GetDeviceID();
 
 
         switch (Application.platform)
         {
             case RuntimePlatform.WindowsPlayer:
-                platfromID = 2;
+                platformID = 2;
                 break;
             case RuntimePlatform.IPhonePlayer:
-                platfromID = 4;
+                platformID = 4;
                 break;
             case RuntimePlatform.Android:
-                platfromID = 3;
+                platformID = 3;
                 break;
             default:
-                platfromID = 5;
+                platformID = 5;
                 break;
         }
         string uri = Static.Static_ServiceVariable.ServiceURL_RetailerLogin;
@@ -221,7 +221,7 @@ public class LoginScript : MonoBehaviour
             IPAddr = "",
             ISP = "",
             Password = paraPassword,
-            PlatformID = Convert.ToByte(platfromID),
+            PlatformID = Convert.ToByte(platformID),
             Region = "",
             SystemID = deviceid
         };

@@ -77,19 +77,19 @@ public class PointTransferScript : MonoBehaviour
 
             if (www.error == null)
             {
-                var DataManager = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
+                var response = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
-                if (DataManager.Status)
+                if (response.Status)
                 {
-                    Static_RuntimeVariable.Retailer_Data.Balance = DataManager.Common_Balance;
+                    Static_RuntimeVariable.Retailer_Data.Balance = response.Common_Balance;
                     txtBalance.text = Static_RuntimeVariable.Retailer_Data.Balance.ToString();
-                    _PopupMessageBox.ShowPopup(DataManager.Message, ErrorSeverity.Success, true);
+                    _PopupMessageBox.ShowPopup(response.Message, ErrorSeverity.Success, true);
                     _Lobby.PointTransferRefresh();
                     ToggleWindow(false);
                 }
                 else
                 {
-                    _PopupMessageBox.ShowPopup(DataManager.Message, ErrorSeverity.Danger, true);
+                    _PopupMessageBox.ShowPopup(response.Message, ErrorSeverity.Danger, true);
                 }
             }
             else

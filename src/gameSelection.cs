@@ -345,17 +345,17 @@ public class gameSelection : MonoBehaviour
             yield return www.SendWebRequest();
             if (www.error == null)
             {
-                var DataManager = JsonConvert.DeserializeObject<RetailerGameList_Response>(www.downloadHandler.text);
+                var response = JsonConvert.DeserializeObject<RetailerGameList_Response>(www.downloadHandler.text);
 
                 // Game Data exist
-                if (DataManager.Status)
+                if (response.Status)
                 {
                     foreach (var item in GameBtnList)
                     {
-                        RetailerGameList gameList = DataManager.datalist.Where(x => x.GameID == item.GameID).FirstOrDefault();
-                        if(gameList != null)
+                        RetailerGameList gameEntry = response.datalist.Where(x => x.GameID == item.GameID).FirstOrDefault();
+                        if(gameEntry != null)
                         {
-                            item.gameObject.SetActive(gameList.ActiveInGame);
+                            item.gameObject.SetActive(gameEntry.ActiveInGame);
                         }
                     }
                     FocusLastSelectedItem();
@@ -397,7 +397,7 @@ public class gameSelection : MonoBehaviour
             yield return www.SendWebRequest();
             if (www.error == null)
             {
-                var DataManager = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
+                var response = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
                 // Log Out process success
                 //Clear all retailer data
@@ -588,17 +588,17 @@ public class gameSelection : MonoBehaviour
 
             if (www.error == null)
             {
-                var DataManager = JsonConvert.DeserializeObject<PointTransferList_Response>(www.downloadHandler.text);
+                var response = JsonConvert.DeserializeObject<PointTransferList_Response>(www.downloadHandler.text);
 
-                if (DataManager.Status)
+                if (response.Status)
                 {
                     if (IsInbox)
                     {
-                        gridinbox.BindDataToGrid(DataManager.datalist.OrderByDescending(x => x.ID).ToList(), IsInbox);
+                        gridinbox.BindDataToGrid(response.datalist.OrderByDescending(x => x.ID).ToList(), IsInbox);
                     }
                     else
                     {
-                        gridoutbox.BindDataToGrid(DataManager.datalist.OrderByDescending(x => x.ID).ToList(), IsInbox);
+                        gridoutbox.BindDataToGrid(response.datalist.OrderByDescending(x => x.ID).ToList(), IsInbox);
                     }
 
                 }
@@ -651,17 +651,17 @@ public class gameSelection : MonoBehaviour
 
             if (www.error == null)
             {
-                var DataManager = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
+                var response = JsonConvert.DeserializeObject<ResponseBase>(www.downloadHandler.text);
 
-                if (DataManager.Status)
+                if (response.Status)
                 {
-                    Static_RuntimeVariable.Retailer_Data.Balance = DataManager.Common_Balance;
-                    _popupWindow.ShowPopup(DataManager.Message, ErrorSeverity.Success, true);
+                    Static_RuntimeVariable.Retailer_Data.Balance = response.Common_Balance;
+                    _popupWindow.ShowPopup(response.Message, ErrorSeverity.Success, true);
                     RetailerBalance.text = Static_RuntimeVariable.Retailer_Data.Balance.ToString();
                 }
                 else
                 {
-                    _popupWindow.ShowPopup(DataManager.Message, ErrorSeverity.Danger, true);
+                    _popupWindow.ShowPopup(response.Message, ErrorSeverity.Danger, true);
                 }
 
                 PointTransferRefresh();

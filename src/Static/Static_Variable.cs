@@ -251,9 +251,9 @@ namespace Static {
         /// Red for the odd results 1 to 11. Even results and unknown strings are black.
         /// </summary>
         public static Color LCHorseColorByResult(string result) {
-            string[] LC12Red = { "1", "3", "5", "7", "9", "11" };
+            string[] LCHorseRed = { "1", "3", "5", "7", "9", "11" };
 
-            return LC12Red.Contains(result) ? Color.red : Color.black;
+            return LCHorseRed.Contains(result) ? Color.red : Color.black;
         }
 
         /// <summary>

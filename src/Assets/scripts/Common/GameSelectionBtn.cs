@@ -27,10 +27,10 @@ namespace Assets.scripts.common
         public void SaveToFav()
         {
             // Trimming stray commas avoids an empty entry that int.Parse would throw on.
-            var temp = ZPlayerPrefs.GetString(Static_FixedVariable.key_FavList).Trim(',');
+            var storedFavList = ZPlayerPrefs.GetString(Static_FixedVariable.key_FavList).Trim(',');
             List<int> favGame = new List<int>();
-            if (!string.IsNullOrEmpty(temp))
-                favGame = temp.Split(',').Select(int.Parse).ToList();
+            if (!string.IsNullOrEmpty(storedFavList))
+                favGame = storedFavList.Split(',').Select(int.Parse).ToList();
                 
 
             // Clicking toggles: a present ID is removed, otherwise added only while under five

@@ -313,14 +313,14 @@ namespace Assets.scripts.Games
                 return;
             }
             var advanceExist = Static_RuntimeVariable.AdvanceSelectedCount > 0;
-            var itemTime = advanceExist ? Static_RuntimeVariable.AdvanceSelectedCount : 1;
+            var drawCount = advanceExist ? Static_RuntimeVariable.AdvanceSelectedCount : 1;
             var totalpoints = _CardList.Where(x => x.Quantity > 0).Sum(s => s.Quantity);
             if (totalpoints < Static_SettingsVariable.MinTotalBet())
             {
                 _PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_MinimumBet, Utility.ErrorSeverity.Warning, false);
                 return;
             }
-            else if (totalpoints * itemTime > Static_RuntimeVariable.Retailer_Data.Balance)
+            else if (totalpoints * drawCount > Static_RuntimeVariable.Retailer_Data.Balance)
             {
                 _PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_LowBalance, Utility.ErrorSeverity.Warning, false);
                 return;
@@ -383,7 +383,7 @@ namespace Assets.scripts.Games
         public void ButtonClick_Clear()
         {
             if (Static_RuntimeVariable.LockUserInput) { return; }
-            BoadClear();
+            BoardClear();
             if (advanceController != null)
                 advanceController.ResetAdvance();
 
@@ -401,7 +401,7 @@ namespace Assets.scripts.Games
             _PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_LastItemCleared, Utility.ErrorSeverity.Info, false);
         }
 
-        private void BoadClear()
+        private void BoardClear()
         {
             if (Static_RuntimeVariable.LockUserInput) { return; }
             _CardList.Where(x => x.Quantity > 0).ToList().ForEach(x =>
@@ -422,7 +422,7 @@ namespace Assets.scripts.Games
         {
             var parm = RandomAndChance.Split('_');
             var ChanceType = Convert.ToInt32(parm[1]);
-            var CaunterCount = Convert.ToInt32(parm[0]);
+            var randomCount = Convert.ToInt32(parm[0]);
             if (Static_RuntimeVariable.LockUserInput) { return; }
 
             int selectedTab = 0;
@@ -439,7 +439,7 @@ namespace Assets.scripts.Games
                     x.SetQuantity(0);
                 });
 
-                _CardList.Where(x => x.ChanceType == ChanceType && x.TabLocation == selectedTab).OrderBy(a => Guid.NewGuid()).Take(CaunterCount).ToList().ForEach(b =>
+                _CardList.Where(x => x.ChanceType == ChanceType && x.TabLocation == selectedTab).OrderBy(a => Guid.NewGuid()).Take(randomCount).ToList().ForEach(b =>
                 {
                     b.SetQuantity(Static_RuntimeVariable.SelectedChip);
                 });
@@ -451,7 +451,7 @@ namespace Assets.scripts.Games
                     x.SetQuantity(0);
                 });
 
-                _CardList.Where(x => x.ChanceType == ChanceType).OrderBy(a => Guid.NewGuid()).Take(CaunterCount).ToList().ForEach(b =>
+                _CardList.Where(x => x.ChanceType == ChanceType).OrderBy(a => Guid.NewGuid()).Take(randomCount).ToList().ForEach(b =>
                 {
                     b.SetQuantity(Static_RuntimeVariable.SelectedChip);
                 });
@@ -462,11 +462,11 @@ namespace Assets.scripts.Games
             UpdateTotalText();
         }
 
-        public void ButtonClick_EvenOdd_Left(string RandomAndChance)
+        public void ButtonClick_EvenOdd_Left(string modeAndChance)
         {
             if (Static_RuntimeVariable.LockUserInput) { return; }
 
-            var parm = RandomAndChance.Split('_');
+            var parm = modeAndChance.Split('_');
             int ChanceType = Convert.ToInt32(parm[1]);
 
             if (parm[0] == "l" || parm[0] == "h" || parm[0] == "e" || parm[0] == "o" || parm[0] == "r" || parm[0] == "b")
@@ -524,10 +524,10 @@ namespace Assets.scripts.Games
             UpdateTotalText();
         }
 
-        public void ButtonClick_EvenOdd_Right(string RandomAndChance)
+        public void ButtonClick_EvenOdd_Right(string modeAndChance)
         {
             if (Static_RuntimeVariable.LockUserInput) { return; }
-            var parm = RandomAndChance.Split('_');
+            var parm = modeAndChance.Split('_');
             int ChanceType = Convert.ToInt32(parm[1]);
 
             if (parm[0] == "l" || parm[0] == "h" || parm[0] == "e" || parm[0] == "o" || parm[0] == "r" || parm[0] == "b")
@@ -696,11 +696,11 @@ namespace Assets.scripts.Games
         public void UpdateTotalText()
         {
 
-            var itm = Static_RuntimeVariable.AdvanceSelectedCount;
+            var advanceCount = Static_RuntimeVariable.AdvanceSelectedCount;
 
             var total = _CardList.Sum(x => x.Quantity);
 
-            if (itm == 0)
+            if (advanceCount == 0)
             {
                 _TotalPlacedText.text = total.ToString();
 
@@ -708,9 +708,9 @@ namespace Assets.scripts.Games
             }
             else
             {
-                _TotalPlacedText.text = (total * itm).ToString();
+                _TotalPlacedText.text = (total * advanceCount).ToString();
 
-                _HealthBar.RefreshBalance((total * itm));
+                _HealthBar.RefreshBalance((total * advanceCount));
             }
 
             if (total < Static_SettingsVariable.MinTotalBet())
@@ -972,12 +972,12 @@ namespace Assets.scripts.Games
         private void RefreshOldResultList(bool FirstTimeRun)
         {
             if (Static_RuntimeVariable.Draw_Data.OldResultList == null) { return; }
-            var itm = Static_RuntimeVariable.Draw_Data.OldResultList.Count;
-            var itemLenth = _OldResultList.Length;
+            var resultCount = Static_RuntimeVariable.Draw_Data.OldResultList.Count;
+            var slotCount = _OldResultList.Length;
 
-            for (int j = 0; j < itemLenth; j++)
+            for (int j = 0; j < slotCount; j++)
             {
-                if ((j + 1) <= itm)
+                if ((j + 1) <= resultCount)
                 {
                     var resultData = Static_RuntimeVariable.Draw_Data.OldResultList[j];
                     if (!Static_RuntimeVariable.Retailer_Data.ShowAllDraw)
@@ -1064,8 +1064,8 @@ namespace Assets.scripts.Games
             {
                 if (tabControl != null)
                 {
-                    var selectedTabbb = _CardList.Where(x => x.Item == Static_RuntimeVariable.Result_Data.Result).FirstOrDefault().TabLocation;
-                    tabControl.ButtonMouseClick(selectedTabbb);
+                    var resultTab = _CardList.Where(x => x.Item == Static_RuntimeVariable.Result_Data.Result).FirstOrDefault().TabLocation;
+                    tabControl.ButtonMouseClick(resultTab);
                 }
 
                 Static_ResultList.SearchWinningCards(Static_RuntimeVariable.SelectedGameType, _CardList, Static_RuntimeVariable.Result_Data.Result).ForEach(x => { x.Animate_Winner(); });
@@ -1080,8 +1080,8 @@ namespace Assets.scripts.Games
             {
                 if (tabControl != null)
                 {
-                    var selectedTabbb = _CardList.Where(x => x.Item == Static_RuntimeVariable.Result_Data.Result).FirstOrDefault().TabLocation;
-                    tabControl.ButtonMouseClick(selectedTabbb);
+                    var resultTab = _CardList.Where(x => x.Item == Static_RuntimeVariable.Result_Data.Result).FirstOrDefault().TabLocation;
+                    tabControl.ButtonMouseClick(resultTab);
                 }
 
                 Static_ResultList.SearchWinningCards(Static_RuntimeVariable.SelectedGameType, _CardList, Static_RuntimeVariable.Result_Data.Result).ForEach(x => { x.Animate_Result(); });
@@ -1216,7 +1216,7 @@ namespace Assets.scripts.Games
                 }
                 else
                 {
-                    BoadClear();
+                    BoardClear();
                     _PopupMessageBox.ShowPopup(Static.Static_FixedVariable.Message_NoMoreBet, Utility.ErrorSeverity.Warning, false);
                 }
             }

@@ -64,7 +64,7 @@ namespace Assets.scripts.Timer
 		private bool StepProgress;
 
 		private float _TimeLeft;
-		private float _TimeLeftFalse;
+		private float _DisplayTimeLeft;
 		private int _timeSpan;
 		private float _CountdownStartedFrom;
 
@@ -90,7 +90,7 @@ namespace Assets.scripts.Timer
 		public DateTime DrawTime { get; set; }
 
 		// Use this for initialization
-		private void Start() // using Start instead of Awake as Static_Variable.Retailer gets initialized from login scene
+		private void Start() // using Start instead of Awake as Static_RuntimeVariable.Retailer_Data gets initialized from login scene
 		{
 			_TimerRunning = false;
 			if (Static_RuntimeVariable.Retailer_Data == null)
@@ -131,7 +131,7 @@ namespace Assets.scripts.Timer
 			}
 
 			_TimeLeft = 0;
-			_TimeLeftFalse = _TimeLeft;
+			_DisplayTimeLeft = _TimeLeft;
 			_CountdownStartedFrom = 0;
 			_movementTimeTimerBg = 0;
 			_TimerRunning = false;
@@ -151,9 +151,9 @@ namespace Assets.scripts.Timer
 
 			// Whole seconds until the draw, rounded down; e.g. a draw 95.7 s away starts at 95.
 			_TimeLeft = Mathf.Floor(Convert.ToSingle((drawTime - CurrentTime).TotalSeconds));
-			// _TimeLeftFalse drives the display and bars and wraps every timeSpan seconds;
+			// _DisplayTimeLeft drives the display and bars and wraps every timeSpan seconds;
 			// _TimeLeft keeps counting to the real draw.
-			_TimeLeftFalse = _TimeLeft;
+			_DisplayTimeLeft = _TimeLeft;
 			// The bar range is the configured span, not the time left, so the first cycle may
 			// begin partly filled.
 			_CountdownStartedFrom = timeSpan;
@@ -203,13 +203,13 @@ namespace Assets.scripts.Timer
 			if (_TimeLeft > (-30f) && _TimerRunning)
 			{
 				_TimeLeft -= Time.deltaTime;
-				_TimeLeftFalse -= Time.deltaTime;
+				_DisplayTimeLeft -= Time.deltaTime;
 
 				// When the display count passes zero it restarts at a full span for the next
 				// cycle.
-				if (_TimeLeftFalse < 0)
+				if (_DisplayTimeLeft < 0)
 				{
-					_TimeLeftFalse = _timeSpan;
+					_DisplayTimeLeft = _timeSpan;
 					_CountdownStartedFrom = _timeSpan;
 				}
 
@@ -223,7 +223,7 @@ namespace Assets.scripts.Timer
 				}
 
 				if (progressBar != null)
-				{ progressBar.Current = (int)_TimeLeftFalse; }
+				{ progressBar.Current = (int)_DisplayTimeLeft; }
 				if (CircularProgress != null)
 				{
 					if (ReverseFill)
@@ -232,7 +232,7 @@ namespace Assets.scripts.Timer
 						{
 							// The minus one matches the label, which also shows one second less;
 							// e.g. 31 left of 60 gives 0.5.
-							CircularProgress.fillAmount = (1 - (_TimeLeftFalse - 1) / _CountdownStartedFrom);
+							CircularProgress.fillAmount = (1 - (_DisplayTimeLeft - 1) / _CountdownStartedFrom);
 						}
 						else
 						{
@@ -240,19 +240,19 @@ namespace Assets.scripts.Timer
 							// about to fire.
 							if (_frameTimer > 1)
 							{
-								CircularProgress.fillAmount = ((_TimeLeftFalse - 1) / _CountdownStartedFrom);
+								CircularProgress.fillAmount = ((_DisplayTimeLeft - 1) / _CountdownStartedFrom);
 							}
 						}
 
-						if (_TimeLeftFalse >= 16)
+						if (_DisplayTimeLeft >= 16)
 						{
 							CircularProgress.color = GreenColor;
 						}
-						else if (_TimeLeftFalse >= 6)
+						else if (_DisplayTimeLeft >= 6)
 						{
 							CircularProgress.color = YellowColor;
 						}
-						else if (_TimeLeftFalse > 0)
+						else if (_DisplayTimeLeft > 0)
 						{
 							CircularProgress.color = RedColor;
 						}
@@ -265,13 +265,13 @@ namespace Assets.scripts.Timer
 					{
 						if (!StepProgress)
 						{
-							CircularProgress.fillAmount = ((_TimeLeftFalse - 1) / _CountdownStartedFrom);
+							CircularProgress.fillAmount = ((_DisplayTimeLeft - 1) / _CountdownStartedFrom);
 						}
 						else
 						{
 							if (_frameTimer > 1)
 							{
-								CircularProgress.fillAmount = ((_TimeLeftFalse - 1) / _CountdownStartedFrom);
+								CircularProgress.fillAmount = ((_DisplayTimeLeft - 1) / _CountdownStartedFrom);
 							}
 						}
 						if (CircularProgress.fillAmount > 0.5)
@@ -332,7 +332,7 @@ namespace Assets.scripts.Timer
 			// label clears and the tick stops.
 			if (_frameTimer > 1f)
 			{
-				var _newTime = Math.Floor(_TimeLeftFalse) - 1d;
+				var _newTime = Math.Floor(_DisplayTimeLeft) - 1d;
 				string output = TimeSpan.FromSeconds(_newTime).ToString(TimeFormat);
 				txtTimeLeft.text = (_newTime > 0) ? output : string.Empty;
 				_frameTimer = 0f;
