@@ -198,24 +198,24 @@ public class gameSelection : MonoBehaviour
 
         switch (button.GameID)
         {
-            case 1:
+            case (int)GameType.Spin_to_Win:
                 Static_RuntimeVariable.SelectedGameType = GameType.Spin_to_Win;
-                Static_RuntimeVariable.Common_Request.GameTypeID = 1;
+                Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.Spin_to_Win;
                 SceneManager.LoadScene(Static_FixedVariable.SceneName_GM_9);
                 break;
-            case 3:
+            case (int)GameType.Triple_Chance:
                 Static_RuntimeVariable.SelectedGameType = GameType.Triple_Chance;
-                Static_RuntimeVariable.Common_Request.GameTypeID = 3;
+                Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.Triple_Chance;
                 SceneManager.LoadScene(Static_FixedVariable.SceneName_GM_TCA);
                 break;
-            case 4:
+            case (int)GameType.Amerikan_Roulette:
                 Static_RuntimeVariable.SelectedGameType = GameType.Amerikan_Roulette;
-                Static_RuntimeVariable.Common_Request.GameTypeID = 4;
+                Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.Amerikan_Roulette;
                 SceneManager.LoadScene(Static_FixedVariable.SceneName_GM_AR);
                 break;
-            case 22:
+            case (int)GameType.FunAB:
                 Static_RuntimeVariable.SelectedGameType = GameType.FunAB;
-                Static_RuntimeVariable.Common_Request.GameTypeID = 22;
+                Static_RuntimeVariable.Common_Request.GameTypeID = (int)GameType.FunAB;
                 SceneManager.LoadScene(Static_FixedVariable.SceneName_GM_FUNAB);
                 break;
             default:

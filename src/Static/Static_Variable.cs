@@ -38,48 +38,48 @@ namespace Static {
         /// 22 return an empty string, so callers must check for it before loading a scene.
         /// </summary>
         public static string SceneNameByGameTypeID(int GameTypeID) {
-            switch (GameTypeID) {
-                case 1:
+            switch ((GameType)GameTypeID) {
+                case GameType.Spin_to_Win:
                     return SceneName_GM_9;
-                case 2:
+                case GameType.Andar_Bahar:
                     return SceneName_GM_DC;
-                case 3:
+                case GameType.Triple_Chance:
                     return SceneName_GM_TCA;
-                case 4:
+                case GameType.Amerikan_Roulette:
                     return SceneName_GM_AR;
-                case 5:
+                case GameType.European_Roulette:
                     return SceneName_GM_ER;
-                case 6:
+                case GameType.Mini_Roulette:
                     return SceneName_GM_MR;
-                case 7:
+                case GameType.Card_Joker:
                     return SceneName_GM_12;
-                case 8:
+                case GameType.Card_16:
                     return SceneName_GM_16;
-                case 9:
+                case GameType.Card_24:
                     return SceneName_GM_24;
-                case 10:
+                case GameType.Card_12Twist:
                     return SceneName_GM_12Twist;
-                case 11:
+                case GameType.DoubleTwist:
                     return SceneName_GM_DCT;
                 // Type 12 uses SceneName_GM_TCT. SceneName_GM_TCTwist holds the same string but is
                 // not reached from here.
-                case 12:
+                case GameType.TripleTwist:
                     return SceneName_GM_TCT;
-                case 13:
+                case GameType.Card52:
                     return SceneName_GM_52;
-                case 14:
+                case GameType.Card16Twist:
                     return SceneName_GM_16T;
-                case 15:
+                case GameType.Spin2WinTwist:
                     return SceneName_GM_9T;
-                case 16:
+                case GameType.LC10:
                     return SceneName_GM_LC10;
-                case 17:
+                case GameType.LC12:
                     return SceneName_GM_LC12;
-                case 18:
+                case GameType.LCHorse:
                     return SceneName_GM_LCHR;
-                case 19:
+                case GameType.Card120:
                     return SceneName_GM_120;
-                case 22:
+                case GameType.FunAB:
                     return SceneName_GM_FUNAB;
                 default:
                     return "";
