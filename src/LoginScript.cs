@@ -40,7 +40,7 @@ public class LoginScript : MonoBehaviour
         // Input stays locked until the version check succeeds; only the close key and the
         // please-wait popup respond until then.
         Static.Static_RuntimeVariable.LockUserInput = true;
-        ZPlayerPrefs.Initialize(Static.Static_SettingsVariable.ZPlayerPrefabPass, Static.Static_SettingsVariable.ZPlayerPrefabSalt);
+        ZPlayerPrefs.Initialize(Static.Static_SettingsVariable.ZPlayerPrefsPass, Static.Static_SettingsVariable.ZPlayerPrefsSalt);
         // Both coroutines run at the same time and each replaces Common_Request with a new one
         // holding only the access code, so neither may depend on fields set by the other.
         StartCoroutine(ClientVersionIDCheck());

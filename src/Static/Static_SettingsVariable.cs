@@ -10,8 +10,8 @@ namespace Static
         /// Password and salt for ZPlayerPrefs storage; changing either makes previously saved prefs
         /// unreadable.
         /// </summary>
-        public static string ZPlayerPrefabPass { get; set; } = "YOUR_PREFS_PASSWORD";
-        public static string ZPlayerPrefabSalt { get; set; } = "YOUR_PREFS_SALT";
+        public static string ZPlayerPrefsPass { get; set; } = "YOUR_PREFS_PASSWORD";
+        public static string ZPlayerPrefsSalt { get; set; } = "YOUR_PREFS_SALT";
         /// <summary>
         /// Seconds before the draw after which betting stops.
         /// </summary>
