@@ -7,7 +7,6 @@ public class MessageScript : MonoBehaviour
     popupScript _PopupMessageBox = null;
     [SerializeField]
     ErrorMessageBox _ErrorDialog = null;
-    [SerializeField]
     public void CloseButtonClick_BackToGameSelection()
     {
         SceneManager.LoadScene(Static.Static_FixedVariable.SceneName_GameSelection);

@@ -1,4 +1,3 @@
-using Assets.scripts.common;
 using UnityEngine;
 
 namespace Assets.scripts.common
@@ -20,7 +19,7 @@ namespace Assets.scripts.common
             }
             instance = this.gameObject;
             // Registered only for the first instance, so a reloaded scene cannot stack duplicates.
-            DontDestroyOnLoad(this.transform.gameObject);
+            DontDestroyOnLoad(this.gameObject);
         }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Static;
-using Static_FixedVariable = Static.Static_FixedVariable;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
