@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Start page, terms, login and contact window (issue 5).</summary>
+    /// <summary>Start page, terms, login and contact window.</summary>
     public class LoginTests
     {
         static ErrorMessageBox Box => Commands.Find("ErrorBox").GetComponent<ErrorMessageBox>();
@@ -66,7 +66,7 @@ namespace Tests
             {
                 Fixture.Run("wait 0.2");
             }
-            Assert.Equal("30", Static_RuntimeVariable.CommonSettings.Single(x => x.SettKey == "DrawIntervalSeconds").SettValue);
+            Assert.Equal(Fixture.DrawInterval.ToString(), Static_RuntimeVariable.CommonSettings.Single(x => x.SettKey == "DrawIntervalSeconds").SettValue);
             Assert.False(BoxShown);
         }
 

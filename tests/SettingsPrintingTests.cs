@@ -128,12 +128,12 @@ namespace Tests
         [Fact]
         public void BluetoothToggleFollowsAndSwitchesTheAdapter()
         {
-            BluetoothAdapterDevice.Enabled = true;
+            BluetoothAdapter.Enabled = true;
             Fixture.Open(Static_FixedVariable.SceneName_Settings, RuntimePlatform.Android);
             Assert.Contains("[toggle] on", Fixture.Run("show BluetoothToggle"));
             Assert.Contains("[toggle] off", Fixture.Run("click BluetoothToggle", "show BluetoothToggle"));
-            Assert.False(BluetoothAdapterDevice.Enabled);
-            BluetoothAdapterDevice.Enabled = true;
+            Assert.False(BluetoothAdapter.Enabled);
+            BluetoothAdapter.Enabled = true;
             Assert.Contains("[toggle] on", Fixture.Run("wait 0.1", "show BluetoothToggle"));
         }
 

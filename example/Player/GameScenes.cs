@@ -113,7 +113,7 @@ namespace Player
         }
 
         /// <summary>A button with left and right click (a 3D button): home, board helpers, rows and columns.</summary>
-        static ButtonHome Press(string name, GameObject parent, UnityAction left, UnityAction right = null)
+        static ButtonHome Button3D(string name, GameObject parent, UnityAction left, UnityAction right = null)
         {
             var b = Img(name, parent).gameObject.AddComponent<ButtonHome>();
             b.gameObject.AddComponent<Animator>();
@@ -137,7 +137,7 @@ namespace Player
         /// <summary>Row/column entry: its name is what RowColMultiValueChange and the keyboard grid read.</summary>
         static void RowCol(GameObject parent, string name, GameController gc)
         {
-            Focusable(Press(name, parent, () => gc.ButtonClickLeft_SelectRowCol(name), () => gc.ButtonClickRight_SelectRowCol(name)).gameObject, name, true);
+            Focusable(Button3D(name, parent, () => gc.ButtonClickLeft_SelectRowCol(name), () => gc.ButtonClickRight_SelectRowCol(name)).gameObject, name, true);
         }
 
         static Button Animated(Button b)
@@ -162,7 +162,7 @@ namespace Player
             gc._EraseButton.OnValueChanged.AddListener(gc.ButtonClick_Erase);
             Set(gc, "WheelZoomOnButton", Btn("ZoomOn", buttons, () => gc.WheelZoomChange(true), "ZOOM ON"));
             Set(gc, "WheelZoomOffButton", Btn("ZoomOff", buttons, () => gc.WheelZoomChange(false), "ZOOM OFF"));
-            Press("Home", buttons, gc.Event_BackToSelectionScene);
+            Button3D("Home", buttons, gc.Event_BackToSelectionScene);
             var randoms = game == GameType.Triple_Chance ? new[] { "5_1", "10_2", "10_3" } : game == GameType.FunAB ? new[] { "1_1" } : new[] { "3_1", "5_1" };
             foreach (var random in randoms)
             {
@@ -173,7 +173,7 @@ namespace Player
                 : game == GameType.Spin_to_Win ? new[] { ("Low", "l"), ("High", "h"), ("Odd", "o"), ("Even", "e") } : new (string, string)[0];
             foreach (var (name, code) in helpers)
             {
-                Press(name, buttons, () => gc.ButtonClick_EvenOdd_Left(code + "_1"), () => gc.ButtonClick_EvenOdd_Right(code + "_1"));
+                Button3D(name, buttons, () => gc.ButtonClick_EvenOdd_Left(code + "_1"), () => gc.ButtonClick_EvenOdd_Right(code + "_1"));
             }
             var tools = Obj("Tools", c);
             foreach (var (name, action) in new (string, UnityAction)[] { ("Tickets", gc.ToolsBtnClick_Ticket), ("Log", gc.ToolsBtnClick_Log),

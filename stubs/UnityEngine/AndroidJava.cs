@@ -24,7 +24,7 @@ namespace UnityEngine
             ["com.unity3d.player.UnityPlayer"] = typeof(UnityPlayer),
             ["com.example.hoinprinterlib.HoinPrinter"] = typeof(HoinPrinter),
             ["com.example.hoinprinterlib.module.PrinterEvent"] = typeof(object),
-            ["android.bluetooth.BluetoothAdapter"] = typeof(BluetoothAdapterDevice),
+            ["android.bluetooth.BluetoothAdapter"] = typeof(BluetoothAdapter),
         };
 
         private readonly Type type;

@@ -123,13 +123,13 @@ namespace UnityEngine.Devices
     }
 
     /// <summary>The Bluetooth adapter (android.bluetooth.BluetoothAdapter); a test switches it with Enabled.</summary>
-    public sealed class BluetoothAdapterDevice
+    public sealed class BluetoothAdapter
     {
         public static bool Enabled { get; set; } = true;
 
-        public static BluetoothAdapterDevice getDefaultAdapter()
+        public static BluetoothAdapter getDefaultAdapter()
         {
-            return new BluetoothAdapterDevice();
+            return new BluetoothAdapter();
         }
 
         public bool isEnabled()
