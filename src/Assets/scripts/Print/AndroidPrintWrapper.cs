@@ -24,11 +24,17 @@ namespace Assets.scripts.Print
                 if (_mAndroidJavaObject == null)
                 {
                     AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-                    _mAndroidJavaObject = new AndroidJavaClass("com.example.hoinprinterlib.HoinPrinter").CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, _mPrinterCallback);
+                    _mAndroidJavaObject = GetInstance(activity);
                 }
 
                 return _mAndroidJavaObject;
             }
+        }
+
+        /// <summary>The library's printer for the activity, in the current mode, with Init's callbacks.</summary>
+        private AndroidJavaObject GetInstance(AndroidJavaObject activity)
+        {
+            return new AndroidJavaClass("com.example.hoinprinterlib.HoinPrinter").CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, _mPrinterCallback);
         }
 
         public void Init(Action<int> actionOnState, Action<int> actionOnError, Action<PrinterEvent> actionOnEvent)
@@ -41,7 +47,7 @@ namespace Assets.scripts.Print
                 // Runs only when no Java object exists yet; getInstance binds the activity,
                 // communication mode and callbacks.
                 _mPrinterCallback = new PrinterCallback(actionOnState, actionOnError, actionOnEvent);
-                _mAndroidJavaObject = new AndroidJavaClass("com.example.hoinprinterlib.HoinPrinter").CallStatic<AndroidJavaObject>("getInstance", activity, (int)Static_PrinterVariable.CommunicationMode, _mPrinterCallback);
+                _mAndroidJavaObject = GetInstance(activity);
             }
         }
 
